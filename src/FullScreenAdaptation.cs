@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FullScreenAdaptation : BaseManage<FullScreenAdaptation>
+{	
+	[HideInInspector]
+	public bool isFullScreen;
+
+	private FullScreenAdaptation()
+	{
+	}
+}

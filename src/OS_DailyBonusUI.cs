@@ -1,0 +1,88 @@
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class OS_DailyBonusUI : GameWindow {
+    private Text remainingTime;
+
+    private GameObject backGo;
+
+    private DailyBonusItem[] bonuArray;
+
+    private bool _isCanGetGift = false;
+
+    private bool isCanGetGift {
+        get {
+            return _isCanGetGift;
+        }
+        set {
+            _isCanGetGift = value;
+        }
+    }
+
+    public override void init() {
+        Transform item = transform.Find("Centre/Content");
+        bonuArray = new DailyBonusItem[item.childCount];
+        for (int i = 0; i < item.childCount; i++) {
+            DailyBonusItem createItem = null;
+            createItem = item.GetChild(i).gameObject.AddComponent<DailyBonusItem>();
+            LoginPackData data = DataManage.Manage.getTable<LoginPackData>().getData(i + 1);
+            createItem.init(data, getGift);
+
+            bonuArray[i] = createItem;
+        }
+
+        remainingTime = transform.Find("Centre/RemainingTime/Text (1)/Text").GetComponent<Text>();
+
+        backGo = transform.Find("Centre/backBtn").gameObject;
+        Button back = backGo.GetComponent<Button>();
+        back.onClick.AddListener(btnCallBack_Close);
+
+        BaseManage<EventManage>.Manage.AddEventListener(EventKey.UpDateDailyBonusTime, upDataTime);
+    }
+
+    public void show(bool isShowBack) {
+        changeGiftState();
+        backGo.SetActive(isShowBack);
+        gameObject.SetActive(true);
+    }
+
+    private void upDataTime(object obj) {
+        int seconds = (int)obj;
+        System.TimeSpan t = new System.TimeSpan(0, 0, seconds);
+        remainingTime.text = t.ToString();
+    }
+
+    public void canGetGift(){
+        upDataTime(0);
+        isCanGetGift = true;
+    }
+
+    private void changeGiftState() {
+        for (int i = 0; i < bonuArray.Length; i++) {
+            bonuArray[i].updateState(isCanGetGift);
+        }
+    }
+
+    private void getGift(LoginPackData data, Vector2 vec) {
+        GA_Ctrl.click_Signin(true);
+        isCanGetGift = false;
+        BaseManage<EventManage>.Manage.InvokeEvent(EventKey.UpDateDailyBonus, data.id);
+        changeGiftState();
+        vec.y -= 5.0f;
+        OS_GemManage.Instance.onGemChange(data.AwardNum, vec);
+
+        OS_GemManage.Instance.addPlayEndEvent(()=> {
+            WindowManage.Manage.onReturnToThePreviousLayer();
+            gameObject.SetActive(false);
+        });
+    }
+
+    #region 按钮事件相关
+    public void btnCallBack_Close() {
+        SoundManager.Manage.playEffectById(1001);
+        WindowManage.Manage.onReturnToThePreviousLayer();
+        gameObject.SetActive(false);
+    }
+    #endregion
+}
