@@ -1,0 +1,13 @@
+/*
+ * Stands in for I2 Localization's ScriptLocalization: a term's text in the current language.
+ */
+namespace I2.Loc
+{
+	public static class ScriptLocalization
+	{
+		public static string Get(string Term)
+		{
+			return LocalizationManager.GetTranslation(Term);
+		}
+	}
+}
