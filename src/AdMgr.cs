@@ -5,7 +5,7 @@
  * store page opens.
  */
 using UnityEngine;
-using NativeConnect;
+using static NativeConnect;
 using System;
 
 public class AdMgr 

@@ -2,13 +2,11 @@
  * Supplies block and platform colours for two colour series, chosen by bMainSeries. initMaterial
  * builds one material per terrace kind for each series on the vFaceCore/StandardVertexColor
  * shader. The getters return a skin's colour, parsed from its property string by
- * Helper.stringToColor, or a built-in default when the skin is null. Those defaults read colorA
- * and the second series' Security colour, which initMaterial sets, so it should run before the
- * getters.
+ * Utils.GetColorByString, or a built-in default when the skin is null. Those defaults read each
+ * series' Obstacle colour (colorA, colorA_2) and the second series' Security colour, which
+ * initMaterial sets, so it should run before the getters.
  */
-using com.calvoria;
 using UnityEngine;
-using static StorageManage;
 
 public class BlockMaterialManager
 {
@@ -21,10 +19,11 @@ public class BlockMaterialManager
     public Material defaultSkinSmashedMaterial;
     public Material changeSkinMaterial;
     /// <summary>
-    /// initMaterial assigns colorA twice. After it returns, colorA holds the second value, which
-    /// every Obstacle default then returns for both series.
+    /// The Obstacle defaults that initMaterial sets: colorA for the main series, colorA_2 for the
+    /// second.
     /// </summary>
     Color colorA;
+    Color colorA_2;
 
     Color defaultBottonColor = new Color(0.48235f, 0.43137f, 0.38039f);
 
@@ -70,13 +69,13 @@ public class BlockMaterialManager
 
 
 
-        colorA = new Color(0.40118f, 0.69124f, 0.98431f);
+        colorA_2 = new Color(0.40118f, 0.69124f, 0.98431f);
         defaultBottonColor_2 = new Color(0.43137f, 0.48235f, 0.38039f);
         defaultSkinSecurityMaterial_2 = new Material(Shader.Find("vFaceCore/StandardVertexColor"));
         defaultSkinSecurityMaterial_2.color = defaultBottonColor_2;
 
         defaultSkinObstacleMaterial_2 = new Material(Shader.Find("vFaceCore/StandardVertexColor"));
-        defaultSkinObstacleMaterial_2.color = colorA;
+        defaultSkinObstacleMaterial_2.color = colorA_2;
 
         defaultSkinSmashedMaterial_2 = new Material(Shader.Find("vFaceCore/StandardVertexColor"));
         defaultSkinSmashedMaterial_2.color = new Color(0.59862f, 0.0431f, 0.12652f);       
@@ -99,7 +98,7 @@ public class BlockMaterialManager
 
         if (skin != null)
         {
-            c = Helper.stringToColor(skin.getMainPropertyById((int)type));
+            c = Utils.GetColorByString(skin.getMainPropertyById((int)type));
         }
         else
         {
@@ -109,7 +108,7 @@ public class BlockMaterialManager
                     c = bMainSeries ? (Color)defaultBottonColor : (Color)defaultBottonColor_2; 
                     break;
                 case TerraceMaterialType.Obstacle:
-                    c = bMainSeries ? (Color)colorA : (Color)colorA;
+                    c = bMainSeries ? (Color)colorA : (Color)colorA_2;
                     break;
                 case TerraceMaterialType.Smashed:
                     c = new Color(0.59862f, 0.0431f, 0.12652f);
@@ -131,7 +130,7 @@ public class BlockMaterialManager
 
         if(skin != null)
         {
-             c = Helper.stringToColor(skin.getMainPropertyById((int)TerraceMaterialType.Bottom));
+             c = Utils.GetColorByString(skin.getMainPropertyById((int)TerraceMaterialType.Bottom));
         }
         else
         {
@@ -151,7 +150,7 @@ public class BlockMaterialManager
 
         if (skin != null)
         {
-            c = Helper.stringToColor(skin.getSecondaryPropertyById((int)type));
+            c = Utils.GetColorByString(skin.getSecondaryPropertyById((int)type));
         }
         else
         {
@@ -161,7 +160,7 @@ public class BlockMaterialManager
                     c = bMainSeries ? (Color)defaultBottonColor : (Color)defaultBottonColor_2; ;
                     break;
                 case TerraceMaterialType.Obstacle:
-                    c = bMainSeries ? (Color)colorA : (Color)colorA;
+                    c = bMainSeries ? (Color)colorA : (Color)colorA_2;
                     break;
                 case TerraceMaterialType.Smashed:
                     c = new Color(0.59862f, 0.0431f, 0.12652f);
@@ -200,7 +199,7 @@ public class BlockMaterialManager
                 color = bMainSeries ? defaultBottonColor : defaultBottonColor_2;
                 break;
             case TerraceMaterialType.Obstacle:
-                color = bMainSeries ? colorA : colorA;
+                color = bMainSeries ? colorA : colorA_2;
                 break;
             case TerraceMaterialType.Smashed:
                 color = new Color(0.59862f, 0.0431f, 0.12652f);

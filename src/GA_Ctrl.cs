@@ -5,7 +5,7 @@
  * with the current culture. No state is kept and no call order is needed.
  */
 using UnityEngine;
-using NativeConnect;
+using static NativeConnect;
 
 public class GA_Ctrl
 {

@@ -44,6 +44,7 @@ public enum SoundClip
     GemAdd = 1003,
     GemDisperse = 1004,
     Turn = 1005,
+    uiUpgradeTree = 1006,
     Hit = 2001,
     BreakUp = 2002,
     Skill = 2003,

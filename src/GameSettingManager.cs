@@ -178,7 +178,7 @@ public class GameSettingManager
         bool bGeChu = false;
         // Reports a first-day login only once OS_GameManage has initialised its data and while no
         // login stamp is stored.
-        if (OS_GameManage.Instance.isInitData)
+        if (OS_GameManage.Interface.isInitData)
         {
             bGeChu = !isHaveLastLogintimer();
         }

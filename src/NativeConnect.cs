@@ -88,7 +88,7 @@ public class NativeConnect : MonoBehaviour
 			addListener ("Login", callbackLogin);
 		}
 		if (callbackChangeAccount != null) {
-			addListener ("ChangeAccount)", callbackChangeAccount);
+			addListener ("ChangeAccount", callbackChangeAccount);
 		}
 		
 		UnityCallAndroid.CallStaticFunction (AndroidConnectClassName, "callSDKLogin", info);

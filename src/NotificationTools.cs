@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.iOS;
 using System;
 using I2.Loc;
 
@@ -81,11 +82,20 @@ public class NotificationTools : MonoBehaviour
 
 	public void NotificationMessage(string message, DateTime newDate, bool isRepeatDay)
 	{
+		LocalNotification localNotification = new LocalNotification();
+		localNotification.fireDate = newDate;
+		localNotification.alertBody = message;
+		if (isRepeatDay)
+		{
+			localNotification.repeatInterval = CalendarUnit.Day;
+		}
+		NotificationServices.ScheduleLocalNotification(localNotification);
 	}
 	
 	//取消推送
 	private void CleanNotification()
 	{
+		NotificationServices.CancelAllLocalNotifications();
 		_added = false;
 	}
 }

@@ -5,6 +5,7 @@
  * skill from the stage reached, and checkLevelUp spends gems through OS_GameManage to raise a
  * level.
  */
+using LitJson;
 using UnityEngine;
 
 /// <summary>
@@ -140,7 +141,7 @@ public partial class OS_ArtifactData
         if (cs.level < list_pro.Length - 1)
         {
             PRO_ArtifactDATA pro = list_pro[cs.level + 1];
-            if (OS_GameManage.Instance.maxStage >= pro.needStage)
+            if (OS_GameManage.Interface.maxStage >= pro.needStage)
             {
                 return true;
             }
@@ -154,7 +155,7 @@ public partial class OS_ArtifactData
         if (nLv > 0)
         {
             int nGem = getLevelUpGem(mItem, nLv);
-            OS_SoundMgr.Interface.playEffectById(SoundId.uiUpgradeTree);
+            SoundManager.Manage.playEffectById((int)SoundClip.uiUpgradeTree);
             // The upgrade sound plays before payment. If setGem(-nGem) fails, the level stays
             // unchanged and the gem dialog opens.
             if (OS_GameManage.Interface.setGem(-nGem))

@@ -145,6 +145,8 @@ public class OS_ClearingUI : GameWindow {
         }
         isgetTaskAward = false;
         gameObjShow();
+        bool isAccomplish = false;
+        upDateTask(ref isAccomplish);
         bestGo.SetActive(isBreakARecord);
         maxScoreObj.SetActive(!isBreakARecord);
         GA_Ctrl.click_rankshare(isBreakARecord);

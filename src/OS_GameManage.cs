@@ -116,6 +116,36 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 
 	private int isAlreadyRiseAgain;
 
+	/// <summary>True once onLoginSuccess has loaded the user data.</summary>
+	public bool isInitData { get; private set; }
+
+	public int maxStage
+	{
+		get
+		{
+			return OS_User.Mange._arenaLevel;
+		}
+	}
+
+	/// <summary>Changes the gems by change; false, with nothing changed, when the balance would go below 0.</summary>
+	public bool setGem(int change)
+	{
+		if (OS_GemManage.Instance.PlayerGem + change < 0)
+		{
+			return false;
+		}
+		OS_GemManage.Instance.onGemChange(change);
+		return true;
+	}
+
+	private long startZeroTimerStamp = Helper.getZeroTimerStamp();
+
+	/// <summary>ZeroTimer: true once local midnight has passed since the game started.</summary>
+	public bool IsDataChange(DataChangeType type)
+	{
+		return Helper.getZeroTimerStamp() > startZeroTimerStamp;
+	}
+
 	private float enterArenaTime;
 
 	public bool isNoAds
@@ -148,6 +178,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		});
 		BaseManage<EventManage>.Manage.AddEventListener(EventKey.ThroughCheckPoint, upDateScore);
 		DataManage.Manage.initForeverTable();
+		NotificationTools.Tools.Init();
 		NativeConnect.Connect.callLogin(string.Empty, onLoginSuccess, onChange);
 		NativeConnect.Connect.addListener("Exit", onQuitGame);
 		SetLanguageStart();
@@ -164,6 +195,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 	{
 		OS_User.Mange.init(delegate
 		{
+			isInitData = true;
 			NativeConnect.Connect.callReportRoleInfo(string.Empty);
 			if (string.IsNullOrEmpty(OS_User.Mange.UserLanguage))
 			{

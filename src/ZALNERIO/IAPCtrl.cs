@@ -1,6 +1,7 @@
 /*
- * Declares a MonoBehaviour with a static BuyProduct that takes a product ID and a bool result
- * callback; both method bodies are empty, so the callback is not called.
+ * Declares a MonoBehaviour with a static BuyProduct that hands a product ID to the billing SDK
+ * through NativeConnect.callPay and calls the bool result callback with its "Pay" answer ("True"
+ * is bought).
  */
 using System;
 using UnityEngine;
@@ -21,7 +22,8 @@ namespace ZALNERIO
         /// <param name="iapResult">返回购买结果，true成功，false失败</param>
         public static void BuyProduct(string productId, System.Action<bool> iapResult)
         {
-
+            NativeConnect.Connect.addListener("Pay", delegate (string result) { iapResult(result.Equals("True")); });
+            NativeConnect.Connect.callPay(productId);
         }
     }
 

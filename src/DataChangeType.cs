@@ -1,0 +1,7 @@
+/*
+ * Kinds of data change that OS_GameManage.IsDataChange reports.
+ */
+public enum DataChangeType
+{
+    ZeroTimer,
+}

@@ -1,0 +1,8 @@
+/*
+ * The two unlockable skills.
+ */
+public enum ItemClass
+{
+    TenBalls,
+    InGemSkins,
+}
