@@ -181,7 +181,6 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		NotificationTools.Tools.Init();
 		NativeConnect.Connect.callLogin(string.Empty, onLoginSuccess, onChange);
 		NativeConnect.Connect.addListener("Exit", onQuitGame);
-		SetLanguageStart();
 		((Component)base.transform.Find("Adjust")).gameObject.SetActive(NativeConnect.Connect.UserAdjust);
 	}
 
@@ -197,6 +196,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		{
 			isInitData = true;
 			NativeConnect.Connect.callReportRoleInfo(string.Empty);
+			SetLanguageStart();
 			if (string.IsNullOrEmpty(OS_User.Mange.UserLanguage))
 			{
 				setLanguage("CN");
