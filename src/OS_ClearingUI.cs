@@ -55,6 +55,8 @@ public class OS_ClearingUI : GameWindow {
 
     private bool isgetTaskAward = false;
 
+    private int packageAward;
+
     private Vector2 _gemDorpVec;
 
     private Vector2 gemDorpVec {
@@ -203,7 +205,8 @@ public class OS_ClearingUI : GameWindow {
         if (seconds <= 0) {
             OS_User.Mange._packageId = Mathf.Clamp(OS_User.Mange._packageId, 1, 6);
             PackageData data = DataManage.Manage.getTable<PackageData>().getData(OS_User.Mange._packageId);
-            giftGem.text = "+" + data.AwardNum;
+            packageAward = data.AwardNum;
+            giftGem.text = "+" + packageAward;
             onlineGiftImage.raycastTarget = true;
             packageTime.gameObject.SetActive(false);
             giftGo.SetActive(true);
@@ -234,11 +237,10 @@ public class OS_ClearingUI : GameWindow {
             giftGo.SetActive(false);
 
             int packageId = OS_User.Mange._packageId;
-            PackageData data = DataManage.Manage.getTable<PackageData>().getData(packageId);
 
             BaseManage<EventManage>.Manage.InvokeEvent(EventKey.UpDatePackage, packageId);
 
-            OS_GemManage.Instance.onGemChange(data.AwardNum, gemDorpVec);
+            OS_GemManage.Instance.onGemChange(packageAward, gemDorpVec);
         }
     }
 
