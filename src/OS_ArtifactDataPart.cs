@@ -1,7 +1,8 @@
 /*
  * The storage and text side of OS_ArtifactData: its PlayerPrefs key and save, the gem price of a
  * level, the gem shortage tip, and the two records of the one OS_ArtifactManage that checkNextLv
- * compares. That manager is made on first use and made again when a new GameDataManage is live.
+ * compares: those of the manager made last, or, when no caller has made one, of one made on first
+ * use.
  */
 using I2.Loc;
 using LitJson;
@@ -9,24 +10,21 @@ using UnityEngine;
 
 public partial class OS_ArtifactData
 {
-    static OS_ArtifactManage artifactManage;
-    static GameDataManage artifactManageData;
+    // The last record of each item that init loaded or save wrote (both read getStrKey): the
+    // records of the OS_ArtifactManage made last, so checkNextLv sees the levels its caller raises.
+    static OS_ArtifactData[] records = new OS_ArtifactData[2];
 
-    static OS_ArtifactManage ArtifactManage
+    static OS_ArtifactData record(ItemClass item)
     {
-        get
+        if (records[(int)item] == null)
         {
-            if (artifactManage == null || !ReferenceEquals(artifactManageData, SingleClass<GameDataManage>.Interface))
-            {
-                artifactManageData = SingleClass<GameDataManage>.Interface;
-                artifactManage = new OS_ArtifactManage();
-            }
-            return artifactManage;
+            new OS_ArtifactManage();
         }
+        return records[(int)item];
     }
 
-    OS_ArtifactData OS_ArtifactData_tenBalls { get { return ArtifactManage.OS_ArtifactData_tenBalls; } }
-    OS_ArtifactData OS_ArtifactData_InGemSkins { get { return ArtifactManage.OS_ArtifactData_InGemSkins; } }
+    OS_ArtifactData OS_ArtifactData_tenBalls { get { return record(ItemClass.TenBalls); } }
+    OS_ArtifactData OS_ArtifactData_InGemSkins { get { return record(ItemClass.InGemSkins); } }
 
     static class tips
     {
@@ -35,6 +33,7 @@ public partial class OS_ArtifactData
 
     string getStrKey()
     {
+        records[(int)mItem] = this;
         return "ArtifactData_" + mItem;
     }
 
