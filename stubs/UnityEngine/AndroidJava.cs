@@ -1,9 +1,9 @@
 /*
  * Stand-in for Unity's bridge to Java, AndroidJavaClass: the Java class is played by a C# static
  * class whose full name is the Java class name (stubs/Android, e.g. com.AlsaVex.SDK.UnityConnect),
- * looked up in every loaded assembly. CallStatic runs its static method of that name with the
- * arguments, GetStatic reads its static field or property. A missing class or member throws
- * AndroidJavaException, as a missing Java one does.
+ * looked up in the stand-ins' own assembly, then in every loaded assembly. CallStatic runs its static
+ * method of that name with the arguments, GetStatic reads its static field or property. A missing
+ * class or member throws AndroidJavaException, as a missing Java one does.
  */
 using System;
 using System.Linq;
@@ -24,7 +24,7 @@ namespace UnityEngine
 
 		public AndroidJavaClass(string className)
 		{
-			type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null)
+			type = typeof(AndroidJavaClass).Assembly.GetType(className) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null)
 				?? throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
 		}
 

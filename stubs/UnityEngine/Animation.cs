@@ -3,8 +3,9 @@
  * events) that play on a clock and move nothing. Play() plays the first clip, Play(name) a named one
  * (stopping the others, not rewinding it); a clip plays from its state's time at its speed (negative:
  * backwards toward 0) and stops at the end, time reset to 0. Each event fires when the play passes its
- * time (the point it starts from included), by SendMessage to the object. With playAutomatically the
- * first clip plays when the object is enabled; disabling stops every clip.
+ * time (the point it starts from included), by SendMessage to the object; an active key sets the
+ * active flag of a child (by path) at its time, as a Unity clip's curve of m_IsActive does. With
+ * playAutomatically the first clip plays when the object is enabled; disabling stops every clip.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -17,10 +18,19 @@ namespace UnityEngine
 		public float time;
 	}
 
+	/// <summary>A key of a clip's curve on a child's active flag: at time the object at path is set active or not.</summary>
+	public class AnimationActiveKey
+	{
+		public string path;
+		public bool active;
+		public float time;
+	}
+
 	public class AnimationClip : Object
 	{
 		public float length;
 		public List<AnimationEvent> events = new List<AnimationEvent>();
+		public List<AnimationActiveKey> activeKeys = new List<AnimationActiveKey>();
 	}
 
 	public sealed class AnimationState
@@ -95,12 +105,11 @@ namespace UnityEngine
 			bool end = forward ? to >= s.length : to <= 0f;
 			if (end) to = forward ? s.length : 0f;
 			s.time = to;
+			bool Passed(float t) => forward ? t >= from && t <= to && (t < to || end) : t <= from && t >= to && (t > to || end);
+			foreach (AnimationActiveKey k in s.clip.activeKeys)
+				if (Passed(k.time) && transform.Find(k.path) is Transform child) child.gameObject.SetActive(k.active);
 			foreach (AnimationEvent e in s.clip.events.ToArray())
-			{
-				bool passed = forward ? e.time >= from && e.time <= to && (e.time < to || end)
-					: e.time <= from && e.time >= to && (e.time > to || end);
-				if (passed) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
-			}
+				if (Passed(e.time)) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
 			if (end && s.playing) Rewind(s);
 		}
 	}

@@ -2,7 +2,8 @@
  * Stand-in for Unity's scene and prefab files: reads the plain-text layout files (the format is in
  * README / SPEC: one object a line, `PATH [!] [#Tag] [member=value ...] [+Component member=value ...]`)
  * into GameObjects. Every object is built first, then members are set in file order, so `@path`
- * references may point forward. Values are converted by the member's type.
+ * references may point forward. Values are converted by the member's type. Besides Method@Time events,
+ * a clip may hold `+Child@Time` / `-Child@Time`: that child is set active / inactive at that time.
  */
 using System;
 using System.Collections;
@@ -121,7 +122,10 @@ namespace UnityEngine
 					foreach (string ev in parts[2].Split('/'))
 					{
 						string[] at = ev.Split('@');
-						clip.events.Add(new AnimationEvent { functionName = at[0], time = Float(at[1]) });
+						if (at[0][0] == '+' || at[0][0] == '-')
+							clip.activeKeys.Add(new AnimationActiveKey { path = at[0].Substring(1), active = at[0][0] == '+', time = Float(at[1]) });
+						else
+							clip.events.Add(new AnimationEvent { functionName = at[0], time = Float(at[1]) });
 					}
 				(anim.clips ??= new List<AnimationClip>()).Add(clip);
 				return;

@@ -1,10 +1,12 @@
 /*
  * Stand-in for UnityEngine.UI, the components hold their state and draw nothing: Text, Image,
- * Button (onClick), Toggle (isOn; onValueChanged fires on a change only), ScrollRect and
- * GridLayoutGroup. ScrollRect moves its content (a RectTransform aligned with the scroll rect) by the
- * drag, kept inside the view, and horizontalNormalizedPosition reads and sets that position as 0 at
- * the content's left end and 1 at its right end.
+ * Button (onClick), Toggle (isOn; onValueChanged fires on a change only; an optional ToggleGroup),
+ * ScrollRect and GridLayoutGroup. ScrollRect moves its content (a RectTransform aligned with the
+ * scroll rect) by the drag, kept inside the view, and horizontalNormalizedPosition reads and sets
+ * that position as 0 at the content's left end and 1 at its right end.
  */
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -48,6 +50,7 @@ namespace UnityEngine.UI
 	{
 		public class ToggleEvent : UnityEvent<bool> { }
 		public ToggleEvent onValueChanged = new ToggleEvent();
+		public ToggleGroup group;
 		bool m_IsOn;
 
 		public bool isOn
@@ -57,9 +60,38 @@ namespace UnityEngine.UI
 			{
 				if (m_IsOn == value) return;
 				m_IsOn = value;
-				onValueChanged.Invoke(value);
+				if (group != null && group.enabled && group.gameObject.activeInHierarchy && group.toggles.Contains(this)
+					&& (m_IsOn || (!group.allowSwitchOff && !group.toggles.Any(t => t.m_IsOn))))
+				{
+					m_IsOn = true;
+					SwitchOthersOff();
+				}
+				onValueChanged.Invoke(m_IsOn);
 			}
 		}
+
+		void SwitchOthersOff()
+		{
+			foreach (Toggle other in group.toggles.Where(t => t != this).ToArray()) other.isOn = false;
+		}
+
+		/// <summary>As Unity's, a toggle enabled while on switches the others of its group off.</summary>
+		void OnEnable()
+		{
+			if (group == null) return;
+			group.toggles.Add(this);
+			if (m_IsOn && group.enabled && group.gameObject.activeInHierarchy) SwitchOthersOff();
+		}
+
+		void OnDisable() => group?.toggles.Remove(this);
+	}
+
+	/// <summary>Of the enabled toggles whose group it is, switching one on switches the others off; unless
+	/// allowSwitchOff, the last one on stays on (its onValueChanged still fires, with true), as in Unity.</summary>
+	public class ToggleGroup : UIBehaviour
+	{
+		public bool allowSwitchOff;
+		internal readonly HashSet<Toggle> toggles = new HashSet<Toggle>();
 	}
 
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
