@@ -143,7 +143,8 @@ public static class Program
 	{
 		Button button = go.GetComponent<Button>();
 		Toggle toggle = go.GetComponent<Toggle>();
-		if (button != null && button.enabled && button.interactable)
+		Graphic graphic = go.GetComponent<Graphic>();
+		if (button != null && button.enabled && button.interactable && (graphic == null || graphic.raycastTarget))
 		{
 			button.onClick.Invoke();
 		}
@@ -164,6 +165,7 @@ public static class Program
 		const int frames = 10;
 		Vector3 pos = new Vector3(540, 960, 0);
 		PointerEventData data = new PointerEventData(null) { position = pos, pressPosition = pos };
+		Engine.SetMouse(true, true, pos);
 		foreach (IBeginDragHandler h in go.GetComponents<IBeginDragHandler>())
 		{
 			h.OnBeginDrag(data);
@@ -238,9 +240,23 @@ public static class Program
 				}
 				sb.Append(" y=").Append(t.position.y.ToString("0.00", CultureInfo.InvariantCulture));
 			}
+			if (go.GetComponent<Camera>() != null)
+			{
+				sb.Append(" background=").Append(go.GetComponent<Camera>().backgroundColor);
+			}
+			if (go.GetComponent<ParticleSystem>() != null)
+			{
+				sb.Append(" [particles]");
+			}
+			if (Children(t).Any(c => c.GetComponent<OS_Building>() != null))
+			{
+				sb.Append(" turn=").Append(t.localEulerAngles.y.ToString("0.0", CultureInfo.InvariantCulture));
+			}
 			if (go.GetComponent<OS_BallManage>() != null)
 			{
 				sb.Append(" ball y=").Append(t.position.y.ToString("0.00", CultureInfo.InvariantCulture));
+				Transform skin = Children(t.Find("balls")).FirstOrDefault(c => c.gameObject.activeSelf);
+				sb.Append(" skin=").Append(skin != null ? skin.name : "none");
 			}
 		}
 		if (sb.Length > 0)
