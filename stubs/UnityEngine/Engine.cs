@@ -94,7 +94,6 @@ namespace UnityEngine
 		/// <summary>Ends the run at the end of the current (or next) frame: OnApplicationQuit, then every object is destroyed.</summary>
 		public static void RequestQuit() => quitRequested = true;
 		public static void Focus(bool focus) => Broadcast("OnApplicationFocus", focus);
-		public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
 
 		/// <summary>A scene object by its path from a root, inactive ones included.</summary>
 		public static GameObject FindAny(string path)

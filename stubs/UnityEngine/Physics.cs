@@ -32,5 +32,4 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider { }
 	public class MeshCollider : Collider { }
-	public class SphereCollider : Collider { }
 }
