@@ -51,7 +51,7 @@ public class AdMgr
     /// </summary>
     public void ShowInterAd(System.Action<string> adPlayClosedCallBack = null)
     {
-        Connect.showBlock(adPlayClosedCallBack);
+        Connect.showBlock(adPlayClosedCallBack ?? delegate { });
     }
     #endregion
 
@@ -62,7 +62,7 @@ public class AdMgr
     private float lastShowBannerTime;
     public void ShowBannerAd()
     {
-        // Zero means the banner has never been shown, so the first call always shows it. Later
+        // Zero means the banner is not showing, so the call always shows it. Later
         // calls show it again only after more than 90 real seconds: if it was shown at 10 s, a
         // call at 60 s is ignored and a call at 101 s shows it.
         if (lastShowBannerTime == 0)
@@ -82,8 +82,7 @@ public class AdMgr
 
     public void HideBannerAd()
     {
-        // lastShowBannerTime is left as is, so a ShowBannerAd call within 90 seconds of the last
-        // show does not bring the banner back.
+        lastShowBannerTime = 0;
         Connect.hideBanner();
     }
     #endregion

@@ -319,7 +319,7 @@ public class GA_Ctrl
 	#region 网速不好的时候点击广告的情况
     public static void RewardCount(string str)
     {
-
+        Connect.postEvent("RewardCount", "VideoWatch", str);
     }
     #endregion
 

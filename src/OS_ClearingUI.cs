@@ -384,7 +384,7 @@ public class OS_ClearingUI : GameWindow {
                 isgetTaskAward = true;
                 OS_User.Mange._taskId++;
             }
-            GA_Ctrl.click_Challenge(OS_User.Mange._taskId.ToString(), isAccomplish);
+            GA_Ctrl.click_Challenge(data.id.ToString(), isAccomplish);
         } else {
             task.SetActive(false);
         }

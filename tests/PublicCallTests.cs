@@ -56,13 +56,16 @@ public class PublicCallTests : IClassFixture<MainScene>
 		{
 			string[] output = run.Play("wait 2", "hit " + B + "1/Annulus/OS_Obstacle_1(Clone)/meshCollider", "wait 2",
 				"click MainCanvas/Window/OS_RiseAgainUI(Clone)/Continue", "wait 100", "hit " + B + "4/Annulus/OS_Obstacle_1(Clone)/meshCollider", "wait 1.5",
-				"click MainCanvas/Window/OS_TaskAwardUI(Clone)/BackBtn", "wait 3", "click MainCanvas/Window/OS_ClearingUI(Clone)/Content/Btns/1", "wait 2",
+				"click MainCanvas/Window/OS_TaskAwardUI(Clone)/BackBtn", "wait 3", "click MainCanvas/Window/OS_ClearingUI(Clone)/Content/Btns/0", "wait 2",
+				"click MainCanvas/Window/OS_StoreUI(Clone)/BackBtn", "wait 2", "click MainCanvas/Window/OS_ClearingUI(Clone)/Content/Btns/1", "wait 2",
 				"click MainCanvas/Window/OS_DailyBonusUI(Clone)/Centre/Content/Day1/Receive", "wait 3", "click MainCanvas/Hall/HallUI/Endless", "wait 3",
 				"hit " + B + "1/Annulus/OS_Obstacle_1(Clone)/meshCollider", "wait 8", "click MainCanvas/Window/OS_Turntable(Clone)/Btns/Reward", "wait 5", "show")
 				.Split('\n');
-			// Banner: shown at the first state change, again only past 90 s (the game over at about 105 s), hidden by the
-			// task award window; the later calls (task award closed, prize wheel closed at about 120 s) are held back.
-			Assert.Equal(new[] { "> wait 2: [Ads] banner shown", "> wait 1.5: [Ads] banner shown", "> wait 1.5: [Ads] banner hidden" },
+			// Banner: shown at the first state change, again only past 90 s (the death at about 105 s); hidden by the task
+			// award window, the game over's state change brings it back at once; the task award's close is held back; hidden
+			// by the store, its close brings it back; the prize wheel's close (at about 125 s) is held back.
+			Assert.Equal(new[] { "> wait 2: [Ads] banner shown", "> wait 1.5: [Ads] banner shown", "> wait 1.5: [Ads] banner hidden",
+				"> wait 1.5: [Ads] banner shown", "> wait 2: [Ads] banner hidden", "> wait 2: [Ads] banner shown" },
 				output.Select((line, i) => output.Take(i).LastOrDefault(l => l.StartsWith(">")) + ": " + line).Where(l => l.Contains("[Ads] banner")));
 			// Rewarded videos: the revive goes on with the run (the second death above); at the prize wheel the 23-gem slice
 			// is tripled: 20 (day 1) + 20 (task) + 69.
@@ -73,6 +76,9 @@ public class PublicCallTests : IClassFixture<MainScene>
 			var sdk = output.Where(l => l.StartsWith("[SDK] event ")).Select(l => l.Substring(12).Split('#')).ToList();
 			var adjust = output.Where(l => l.StartsWith("[Adjust] event ")).Select(l => l.Substring(15)).ToList();
 			Assert.Contains(new[] { "TurnScreen", "Click", "VideoWatchClick" }, sdk);
+			Assert.Contains(new[] { "Challenge/Quest", "1", "True" }, sdk);
+			Assert.Contains(new[] { "RewardCount", "VideoWatch", "ReviveVideoWatch" }, sdk);
+			Assert.Contains(new[] { "RewardCount", "VideoWatch", "TurnVideoWatch" }, sdk);
 			Assert.Equal(sdk.Select(e => e[0] + " " + e[1] + "=" + e[2]), adjust);
 		}
 	}
@@ -185,6 +191,13 @@ public static class PublicCalls
 		Assert.Equal(pick, OS_User.Mange.UserLanguage);
 		Assert.Equal(pick == "EN" ? "Play 1 game" : "完成1局游戏", Text(Describe));
 		Assert.Equal(Text(Describe), Text("OS_ClearingUI(Clone)/Content/Percentage/Task/describe"));
+		// reopened, only the new language is ticked, and a tap on the old one asks again
+		seting.btnCallBack_language();
+		Run(0.5f);
+		Assert.Equal(new[] { pick }, TogglesOn());
+		Click(Toggles + current);
+		Assert.True(Shown(Lang + "Really"));
+		Click(Lang + "Really/NO");
 	}
 
 	public static void Praise()
@@ -246,17 +259,17 @@ public static class PublicCalls
 		Assert.StartsWith("[Notification] cancelled 0", started);
 		Assert.NotNull(GameObject.Find("NotificationTools"));
 		DateTime now = DateTime.Now;
-		Engine.Focus(true);
-		string[] scheduled = Run(0.1f).Split('\n').Where(l => l.StartsWith("[Notification]")).ToArray();
-		Assert.Equal(new[] { 24, 48, 168 }.Select((h, i) => "[Notification] scheduled " + now.AddHours(h).ToString("yyyy-MM-dd HH:mm",
-			CultureInfo.InvariantCulture) + " \"" + ScriptLocalization.Get("Push" + (i + 1)) + "\""), scheduled);
-		Engine.Focus(true);
-		Assert.DoesNotContain("[Notification]", Run(0.1f));
+		string[] pushes = new[] { 24, 48, 168 }.Select((h, i) => "[Notification] scheduled " + now.AddHours(h).ToString("yyyy-MM-dd HH:mm",
+			CultureInfo.InvariantCulture) + " \"" + ScriptLocalization.Get("Push" + (i + 1)) + "\"").ToArray();
+		// to the background: focus off has none to cancel, the pause schedules them
 		Engine.Focus(false);
-		Assert.Contains("[Notification] cancelled 3", Run(0.1f));
+		Assert.Equal(pushes, Run(0.1f).Split('\n').Where(l => l.StartsWith("[Notification]")));
+		// back: the pause ends and cancels them, focus on schedules them again
+		Engine.Focus(true);
+		Assert.Equal(pushes.Prepend("[Notification] cancelled 3"), Run(0.1f).Split('\n').Where(l => l.StartsWith("[Notification]")));
 		NotificationTools.Tools.NotificationMessage("Come back", 20, true);
 		Assert.Contains("[Notification] scheduled " + now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " 20:00 \"Come back\" every Day", Run(0.1f));
 		NotificationTools.Tools.Init();
-		Assert.Contains("[Notification] cancelled 1", Run(0.1f));
+		Assert.Contains("[Notification] cancelled 4", Run(0.1f));
 	}
 }

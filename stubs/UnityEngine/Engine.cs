@@ -93,7 +93,13 @@ namespace UnityEngine
 		public static void Post(Action a) => posted.Add(a);
 		/// <summary>Ends the run at the end of the current (or next) frame: OnApplicationQuit, then every object is destroyed.</summary>
 		public static void RequestQuit() => quitRequested = true;
-		public static void Focus(bool focus) => Broadcast("OnApplicationFocus", focus);
+		/// <summary>As on a phone: going to the background sends focus false then pause true; coming back, pause false then focus true.</summary>
+		public static void Focus(bool focus)
+		{
+			if (focus) Broadcast("OnApplicationPause", false);
+			Broadcast("OnApplicationFocus", focus);
+			if (!focus) Broadcast("OnApplicationPause", true);
+		}
 
 		/// <summary>A scene object by its path from a root, inactive ones included.</summary>
 		public static GameObject FindAny(string path)
