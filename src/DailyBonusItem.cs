@@ -66,7 +66,7 @@ public class DailyBonusItem : MonoBehaviour {
             if (isCanGetGift) {
                 giftState = GiftState.AbleToGet;
             } else {
-                giftState = GiftState.AlreadyGet;
+                giftState = GiftState.NotGet;
             }
         } else if (packData.id < OS_User.Mange._dailyBonusId) {
             giftState = GiftState.AlreadyGet;

@@ -242,12 +242,10 @@ public class OS_BallManage : MonoBehaviour {
                     showSpeedLine(false);
                     OS_Terrace terrace = collider.transform.GetComponentInParent<OS_Terrace>();
                     // A streak of three or more smashes the terrace, but the ball still bounces.
-                    // onColliderTerrace resets consecutive to 0 before onThroughCheckPoint reads
-                    // it.
                     if (consecutive >= 3) {
                         SoundManager.Manage.playEffectById(2005);
-                        onColliderTerrace(terrace);
                         currentBuilding.onThroughCheckPoint(consecutive, true);
+                        onColliderTerrace(terrace);
                         showShatter();
                     } else {
                         // Without a streak, an obstacle segment kills the ball and any other

@@ -58,8 +58,9 @@ public class OS_BattleUIManage : MonoBehaviour {
             levelObj.gameObject.SetActive(true);
             currentLevel.text = OS_User.Mange._arenaLevel+string.Empty;
             bestScore.text = OS_User.Mange.StageMaxScore+string.Empty;
-            // Starts at the current tier; the call below adds one, so tier 3 shows as 4 passes.
-            barValue = OS_ArenaManage.Manage.CurrentTier;
+            // Starts one below the current tier; the call below adds one back, so tier 3 shows
+            // as 3 passes.
+            barValue = OS_ArenaManage.Manage.CurrentTier - 1;
             upDateProgress(null);
         } else {
             energyObj.SetActive(true);

@@ -416,9 +416,9 @@ public class OS_User {
             // Duration makes the gap positive either way, and the next > current checks keep a
             // clock set backwards from refreshing or resetting anything.
             TimeSpan tsSub = ts1.Subtract( ts2 ).Duration();
-            // loginTime moves forward only after a full 24 hours. A stored 10:00 on the 1st and
-            // now 11:00 on the 2nd gives Days 1, so it is refreshed.
-            if ( next > current && tsSub.Days >= 1 ) {
+            // loginTime moves forward to every later start, so the day check below clears the
+            // daily flags once per new day.
+            if ( next > current ) {
                 loginTime = DateTime.Now.ToString();
             }
             if ( next > current ) {

@@ -34,7 +34,7 @@ public class OS_turn
         }
         else
         {
-            int dayCount = getDayTurn(1);
+            int dayCount = getDayTurn(0);
             dayCount += 1;
             setDayTurn(0, dayCount);
         }

@@ -11,7 +11,7 @@ public class ShowFPS : MonoBehaviour
 	void Awake()
 	{
 		Application.targetFrameRate = 60;
-		UpdateInterval = Time.realtimeSinceStartup;
+		_lastInterval = Time.realtimeSinceStartup;
 		_frames = 60;
 	}
 	

@@ -145,7 +145,7 @@ public class WindowManage
 					
 					if(!isExists)
 					{
-						return OS_GemManage.Instance.PlayerGem > sortPrice[i];
+						return OS_GemManage.Instance.PlayerGem >= sortPrice[i];
 					}
 				}
 			}

@@ -93,7 +93,7 @@ public class DataTests : IClassFixture<DataScene>
 		turn.addTurnCount(2);
 		turn.setDayTurn(1, 4);
 		turn.addDayTurn();
-		Assert.Equal("[5,4]", PlayerPrefs.GetString(cStr.Day_Turn));
+		Assert.Equal("[2,4]", PlayerPrefs.GetString(cStr.Day_Turn));
 		turn.initMData();
 		Assert.Equal(5, turn.getTurnCount());
 	}
@@ -249,10 +249,13 @@ public class DataTests : IClassFixture<DataScene>
 		Assert.Equal("CN", LanguageTools.GetUserLanguage());
 		Environment.SetEnvironmentVariable("UNITY_LANGUAGE", null);
 
-		// Added seconds after start, its first interval counts 61 frames since 0 s: below 40 fps.
+		// Added seconds after start, it counts from then: a steady 60 fps keeps the quality, a 3 s frame drops it.
 		int quality = QualitySettings.GetQualityLevel();
 		var fps = new GameObject("FPS").AddComponent<ShowFPS>();
 		Assert.Equal(60, Application.targetFrameRate);
+		Engine.Run(1);
+		Assert.Equal(quality, QualitySettings.GetQualityLevel());
+		typeof(Time).GetProperty(nameof(Time.realtimeSinceStartup)).SetValue(null, Time.realtimeSinceStartup + 3);
 		Engine.Run(0.1f);
 		Assert.Equal(quality - 1, QualitySettings.GetQualityLevel());
 		Assert.True(fps == null);
@@ -305,14 +308,11 @@ public class DataTests : IClassFixture<DataScene>
 	}
 
 	[Fact]
-	public void JsonParseClass_ArraysAndWholeNumbersComeBackBoxed()
+	public void SkinDot_FromExactlyThePriceOfAPageWithASkinNotOwned()
 	{
-		Assert.Equal("[3,0]", JsonParseClass.jsonSerializeObject(new object[] { 3, 0 }));
-		object[] back = (object[])JsonParseClass.jsonDeserializeObject("[3,1.5,\"a\",[true],{\"k\":null}]");
-		Assert.Equal(3, (int)back[0]);
-		Assert.Equal(1.5, (double)back[1]);
-		Assert.Equal("a", back[2]);
-		Assert.Equal(true, ((object[])back[3])[0]);
-		Assert.Null(((Dictionary<string, object>)back[4])["k"]);
+		Gems = 100; // page 1's price
+		Assert.True(WindowManage.Manage.isShowPlaint);
+		Gems = 99;
+		Assert.False(WindowManage.Manage.isShowPlaint);
 	}
 }

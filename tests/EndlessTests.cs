@@ -94,9 +94,10 @@ public class EndlessTests
 			Assert.Contains(Wheel + "Btns/Next [button]", s[4]);
 			Assert.DoesNotContain("Btns/Reward", s[4]);
 			Assert.Contains(Gems(s[5]) - Gems(s[4]), Slices(s[4]));
-			Assert.Contains(Result + "Param/ThisScore/Score \"2310\"", s[5]);
+			// The smash of floor 22 on a streak of 21 scores 210 and 19 gems.
+			Assert.Contains(Result + "Param/ThisScore/Score \"2520\"", s[5]);
 			Assert.Contains("ThisScore/Best \"New record\"", s[5]);
-			Assert.Contains("GainGem/Gem/Text \"+190\"", s[5]);
+			Assert.Contains("GainGem/Gem/Text \"+209\"", s[5]);
 		}
 	}
 
@@ -133,14 +134,14 @@ public class EndlessTests
 			cmds.AddRange(Endless(0).Concat(Die(1)).Concat(next));                 // 0: not above the last
 			cmds.AddRange(Endless(1).Concat(Die(2)).Concat(next));                 // 10: above the last, today's record
 			cmds.AddRange(Endless(2).Concat(Die(3)).Concat(next));                 // 30: above again, record already paid
-			cmds.AddRange(Endless(14).Concat(Smash(15)).Concat(Die(16)).Concat(next)); // 1050: over 1000
+			cmds.AddRange(Endless(14).Concat(Smash(15)).Concat(Die(16)).Concat(next)); // 1190: over 1000
 			string output = run.Play(cmds.ToArray());
 			string[] s = Shows(output);
 			bool[] wheel = s.Select(x => x.Contains(Wheel + "Centre")).ToArray();
 			Assert.Equal(new[] { true, false, true, false, true }, wheel);
 			Assert.Contains("ThisScore/Score \"0\"", s[1]);
 			Assert.Contains("ThisScore/Score \"30\"", s[3]);
-			Assert.Matches("EndlessLevelTime#\\d+#1050", output);
+			Assert.Matches("EndlessLevelTime#\\d+#1190", output);
 		}
 	}
 

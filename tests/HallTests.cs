@@ -84,6 +84,8 @@ public class HallTests
 			Assert.DoesNotContain(Daily, parts[1]);
 			Assert.Matches("RemainingTime/Text \\(1\\)/Text \"00:00:(0[1-9]|1[0-3])\"", parts[2]);
 			Assert.Contains(Daily + "backBtn [button]", parts[2]);
+			// day 2 is next: neither claimable nor received during the countdown
+			Assert.DoesNotContain(Daily + "Content/Day2/Rec", parts[2]);
 			Assert.Contains(Daily + "Content/Day2/Receive [button]", parts[3]);
 			Assert.DoesNotContain(Daily + "backBtn", parts[3]);
 			Assert.Contains(Gem + "\"50\"", parts[4]);
@@ -103,8 +105,8 @@ public class HallTests
 			for (int day = 1; day <= 7; day++)
 			{
 				Assert.Contains(Gem + "\"" + totals[day - 1] + "\"", days[day]);
-				// The skin dot: more gems than the price of a page with a skin not owned (100).
-				Assert.Equal(totals[day - 1] > 100, days[day].Contains(Hall + "btns/0/Skin/OS_plaintObj/Text \"!\""));
+				// The skin dot: at least the price of a page with a skin not owned (100).
+				Assert.Equal(totals[day - 1] >= 100, days[day].Contains(Hall + "btns/0/Skin/OS_plaintObj/Text \"!\""));
 				Assert.Equal(day < 7, days[day].Contains(Hall + "btns/1/sign [button]"));
 			}
 			Assert.DoesNotContain(Daily, days[8]);
@@ -130,18 +132,24 @@ public class HallTests
 	}
 
 	[Fact]
-	public void NewDay_ResetsTheDailyFlags()
+	public void NewDay_ResetsTheDailyFlagsOnce()
 	{
 		foreach (bool yesterday in new[] { true, false })
 		{
 			using (var run = new GameRun())
 			{
-				string login = (yesterday ? DateTime.Now.AddDays(-1) : DateTime.Now).ToString();
-				Save(run, "UserLanguage#EN,firstLogin#1000,_dailyBonusId#8,_gameIntervalNum#0,_packageId#6,loginTime#" + login + ",PackageTime#" + login + ",");
+				// the last start late yesterday, less than 24 hours ago
+				string login = (yesterday ? DateTime.Today.AddSeconds(-1) : DateTime.Now).ToString();
+				Save(run, "UserLanguage#EN,firstLogin#1000,_dailyBonusId#8,_gameIntervalNum#0,_packageId#6,_firstDieForEveryDay#1000,loginTime#"
+					+ login + ",PackageTime#" + login + ",");
 				string end = run.Play(Cmds("wait 1", "click " + Hall + "Stage", "wait 3", Die(1), "wait 2", "show"));
 				Assert.Contains("OS_ClearingUI(Clone)/Content/Param/ThisScore/Score \"0\"", end);
 				// Today's online packages start again at the first one on a new day.
 				Assert.Equal(yesterday, end.Contains("OS_ClearingUI(Clone)/Content/OnlinePackage/gift/gem \"+"));
+				// The first endless death of a new day spins the prize wheel; a later start the same day resets nothing.
+				bool[] wheel = new[] { 2, 3 }.Select(start => run.Play(Cmds("wait 1", "click " + Hall + "Endless", "wait 3", Die(1), "wait 2", "show"))
+					.Contains("OS_Turntable(Clone)/Centre")).ToArray();
+				Assert.Equal(new[] { yesterday, false }, wheel);
 			}
 		}
 	}

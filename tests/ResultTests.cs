@@ -142,10 +142,11 @@ public class ResultTests
 				"leave GameWorld/All/TerraceCemetery/OS_Security_1(Clone)/meshCollider", "wait 0.5", "hit " + b + "5/Annulus/OS_Obstacle_4(Clone)/meshCollider",
 				"wait 2", "click " + W + "OS_RiseAgainUI(Clone)/CloseBtn", "wait 6", "click " + W + "OS_Turntable(Clone)/Btns/Next", "wait 2", "show");
 			s = s.Substring(s.LastIndexOf("> show"));
-			Assert.Contains(R + "Param/ThisScore/Score \"60\"", s);
+			// 10 + 20 + 30, and the smash of floor 4 on a streak of 3: 30 more, a gem and an obstacle
+			Assert.Contains(R + "Param/ThisScore/Score \"90\"", s);
 			Assert.Contains(R + "Param/ThisScore/Best \"New record\"", s);
-			Assert.Contains(R + "Param/GainGem/Gem/Text \"+1\"", s);
-			Assert.Contains(R + "Percentage/Task/Text \"3/10\"", s);
+			Assert.Contains(R + "Param/GainGem/Gem/Text \"+2\"", s);
+			Assert.Contains(R + "Percentage/Task/Text \"4/10\"", s);
 		}
 	}
 

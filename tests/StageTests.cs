@@ -40,9 +40,14 @@ public class StageTests
 			Assert.Contains(Content + "CurrentScore \"6\"", s[2]);
 			Assert.Contains(Affie + "[2]/Consecutive \"Great!\"", s[2]);
 			Assert.DoesNotContain(B + "3/Collider", s[2]);
-			Assert.DoesNotContain("Guidance", s[2]);
+			// 3 of the 4 floors above the bottom: the bar and the guide
+			Assert.Contains(Content + "Progressbar/bar fill=0.75", s[2]);
+			Assert.Contains("Guidance", s[2]);
 			Assert.DoesNotContain("[Host]", s[2]);
-			// the streak smashes floor 4: its pieces fall into the cemetery
+			// the streak smashes floor 4 and scores it: its pieces fall into the cemetery
+			Assert.Contains(Content + "CurrentScore \"9\"", s[3]);
+			Assert.Contains(Affie + "[3]/Score \"+3\"", s[3]);
+			Assert.DoesNotContain("Guidance", s[3]);
 			Assert.Contains("GameWorld/All/TerraceCemetery/OS_Obstacle_1(Clone)/meshCollider", s[3]);
 			Assert.DoesNotContain(B + "4/", s[3]);
 			Assert.Contains("[Sound] OS_3004", s[3]);
@@ -55,16 +60,23 @@ public class StageTests
 			Assert.Contains(W + "OS_SkinUnlockUI(Clone)/nextGet \"Pass level 4\\nfor the next skin\"", s[8]);
 			Assert.DoesNotContain("OS_Turntable", s[8]);
 			Assert.Contains(Content + "Level/Text \"3\"", s[9]);
-			Assert.Contains(Content + "CurrentScore \"20\"", s[9]);
-			Assert.Contains(W + "OS_ClearingUI(Clone)/Content/Param/ThisScore/Score \"20\"", s[10]);
-			Assert.Contains(W + "OS_ClearingUI(Clone)/Content/Param/GainGem/Gem/Text \"+2\"", s[10]);
+			Assert.Contains(Content + "CurrentScore \"29\"", s[9]);
+			Assert.Contains(W + "OS_ClearingUI(Clone)/Content/Param/ThisScore/Score \"29\"", s[10]);
+			Assert.Contains(W + "OS_ClearingUI(Clone)/Content/Param/GainGem/Gem/Text \"+4\"", s[10]);
 		}
 		using (GameRun run = new GameRun())
 		{
+			// level 1's wheel closes through an interstitial; after a death on level 2, the endless game over's
+			// interstitial leaves the prize wheel up and enters no arena behind it
+			run.Env["ADS_VIDEO_LOADED"] = "0";
+			string[] e = Shows(run, Level1, new[] { Hit(1, "OS_Obstacle_1(Clone)"), "wait 2", "click " + W + "OS_TaskAwardUI(Clone)/BackBtn",
+				"wait 3", "click " + W + "OS_ClearingUI(Clone)/Content/Btns/1", "wait 2", "click " + W + "OS_DailyBonusUI(Clone)/Centre/Content/Day1/Receive",
+				"wait 3", "click MainCanvas/Hall/HallUI/Endless", "wait 3", Hit(1, "OS_Obstacle_0(Clone)"), "wait 10", "show" });
+			Assert.Contains("[Ads] interstitial shown and closed", e[6]);
+			Assert.Contains(W + "OS_Turntable(Clone)/Btns/Next [button]", e[7]);
+			Assert.DoesNotContain("MainCanvas/Battle/Main", e[7]);
 			// a second start opens the hall; Stage plays the saved level
-			run.Play(Level1);
-			string[] s = Shows(run, new[] { "wait 2", "click " + W + "OS_DailyBonusUI(Clone)/Centre/Content/Day1/Receive", "wait 3",
-				"click MainCanvas/Hall/HallUI/Stage", "wait 3", "show" });
+			string[] s = Shows(run, new[] { "wait 2", "click MainCanvas/Hall/HallUI/Stage", "wait 3", "show" });
 			Assert.Contains(Content + "Level/Text \"2\"", s[1]);
 		}
 	}
@@ -75,8 +87,8 @@ public class StageTests
 		using (GameRun run = new GameRun())
 		{
 			string[] s = Shows(run, Level1, new[] { Pass(1), Pass(2), Pass(3), Pass(4), Pass(5), "show" });
-			// level 1: 1 + 2 + 3, the smash adds nothing; level 2: 2 + 4 + 6 + 8 + 10
-			Assert.Contains(Content + "CurrentScore \"36\"", s[7]);
+			// level 1: 1 + 2 + 3 and the smash's 3; level 2: 2 + 4 + 6 + 8 + 10
+			Assert.Contains(Content + "CurrentScore \"39\"", s[7]);
 			Assert.Contains(Affie + "/Score \"+2\"", s[7]);
 			Assert.DoesNotContain(Affie + "/Consecutive", s[7]);
 			Assert.Contains(Affie + "[1]/Score \"+4\"", s[7]);
@@ -94,13 +106,14 @@ public class StageTests
 		{
 			string[] s = Shows(run, Death, new[] { "click " + Rise + "Continue", "wait 0.1", "show" });
 			Assert.Contains(Rise + "Score \"1\"", s[1]);
-			Assert.Contains(Rise + "content/Progressbar/completed/Text \"50%\"", s[1]);
+			Assert.Contains(Rise + "content/Progressbar/completed/Text \"25%\"", s[1]);
 			Assert.Contains(Rise + "Continue [button]", s[1]);
 			Assert.Contains("[Ads] rewarded video watched to the end", s[1]);
 			Assert.DoesNotContain("OS_RiseAgainUI", s[2]);
 			Assert.Contains(B + "2/Collider collider #PassCollider y=-11.01", s[2]);
 			Assert.Contains("ball y=-11.00", s[2]);
 			Assert.Contains(Content + "CurrentScore \"1\"", s[2]);
+			Assert.Contains(Content + "Progressbar/bar fill=0.25", s[2]);
 		}
 	}
 
