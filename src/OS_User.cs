@@ -411,17 +411,11 @@ public class OS_User {
         } else {
             DateTime current = Convert.ToDateTime( loginTime );
             DateTime next = DateTime.Now;
-            TimeSpan ts1 = new TimeSpan( current .Ticks );
-            TimeSpan ts2 = new TimeSpan( next.Ticks );
-            // Duration makes the gap positive either way, and the next > current checks keep a
-            // clock set backwards from refreshing or resetting anything.
-            TimeSpan tsSub = ts1.Subtract( ts2 ).Duration();
-            // loginTime moves forward to every later start, so the day check below clears the
-            // daily flags once per new day.
+            // The next > current check keeps a clock set backwards from refreshing or resetting
+            // anything. loginTime moves forward to every later start, so the day check below
+            // clears the daily flags once per new day.
             if ( next > current ) {
                 loginTime = DateTime.Now.ToString();
-            }
-            if ( next > current ) {
                 // A different day-of-month or month counts as a new day and clears the daily
                 // flags, so ToDayIsShowPraise and each ForEveryDay check read true again.
                 if ( next.Day != current.Day || next.Month != current.Month ) {
