@@ -37,7 +37,7 @@ public class NotificationTools : MonoBehaviour
 	//trun on or off
 	private void OnApplicationFocus(bool focus)
 	{
-		addGameNotification (focus);
+		addGameNotification (!focus);
 	}
 	
 	

@@ -200,7 +200,7 @@ public class OS_ArenaManage {
                 CurrentTier++;
                 int[] ints = surviveBuildingDic.Keys.ToArray ();
                 Array.Sort (ints);
-                if (ints[0] < CurrentTier) {
+                if (ints.Length > 0 && ints[0] < CurrentTier) {
                     BaseManage<EventManage>.Manage.InvokeEvent (EventKey.CreateCheckPoint, null);
                     this.clearingBuildingOnSurviveDic (ints[0]);
                 }
@@ -223,7 +223,7 @@ public class OS_ArenaManage {
     public void changeBuildingType (object obj) {
         int changeTypeMaxLeve = (int) obj;
         this.ChangeTypeMaxLeve = CurrentTier + 1 + changeTypeMaxLeve;
-        for (int i = CurrentTier + 2; i < ChangeTypeMaxLeve; i++) {
+        for (int i = CurrentTier + 2; i <= ChangeTypeMaxLeve; i++) {
             if (surviveBuildingDic.ContainsKey (i)) {
                 surviveBuildingDic[i].changeType ();
             } else

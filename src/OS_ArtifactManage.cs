@@ -155,11 +155,10 @@ public partial class OS_ArtifactData
         if (nLv > 0)
         {
             int nGem = getLevelUpGem(mItem, nLv);
-            SoundManager.Manage.playEffectById((int)SoundClip.uiUpgradeTree);
-            // The upgrade sound plays before payment. If setGem(-nGem) fails, the level stays
-            // unchanged and the gem dialog opens.
+            // If setGem(-nGem) fails, the level stays unchanged and the gem dialog opens.
             if (OS_GameManage.Interface.setGem(-nGem))
             {
+                SoundManager.Manage.playEffectById((int)SoundClip.uiUpgradeTree);
                 mItemLevelUp();
                 return true;
             }
@@ -175,8 +174,8 @@ public partial class OS_ArtifactData
     OS_ArtifactDATA_CS cs_scenes_3;
     int checkNextLv(int iStage)
     {
-        // Returns the next level for the TenBalls record first, then for InGemSkins, or -1 when
-        // neither qualifies.
+        // Returns the next level of this record, TenBalls or InGemSkins, or -1 when it does not
+        // qualify.
         if (iStage < GameDevData.UnLockSkills_stageA)
         {
             return -1;
@@ -195,14 +194,14 @@ public partial class OS_ArtifactData
         }
 
         PRO_ArtifactDATA[] norData = SingleClass<GameDataManage>.Interface.List_ArtifactDATA;
-        if (iStage >= GameDevData.SkillUnlockConditions
+        if (mItem == ItemClass.TenBalls && iStage >= GameDevData.SkillUnlockConditions
             && cs_scenes_2.level < norData.Length - 1
             && !isOver_skillA(cs_scenes_2, cs_scenes_3, iStage)
             )
         {
             return cs_scenes_2.level + 1;
         }
-        if (iStage >= GameDevData.SkillUnlockConditions_Furture
+        if (mItem == ItemClass.InGemSkins && iStage >= GameDevData.SkillUnlockConditions_Furture
             && cs_scenes_3.level < norData.Length - 1
             && !isOver_skillB(cs_scenes_2, cs_scenes_3, iStage)
              )

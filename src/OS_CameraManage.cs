@@ -83,7 +83,7 @@ public class OS_CameraManage : MonoBehaviour {
             transform.localEulerAngles = lp;
 
             yield return new WaitForEndOfFrame();
-            _shakeTime -= Time.deltaTime * Time.timeScale;
+            _shakeTime -= Time.deltaTime;
         }
         transform.localEulerAngles = initVec;
     }

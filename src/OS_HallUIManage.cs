@@ -64,6 +64,7 @@ public  class OS_HallUIManage: MonoBehaviour {
 
         signGo.SetActive( OS_User.Mange._dailyBonusId <= 7 );
         if ( OS_User.Mange._dailyBonusId <= 7 ) {
+            StopCoroutine( "upDateDailyBonusTime" );
             StartCoroutine( "upDateDailyBonusTime" );
         }
     }

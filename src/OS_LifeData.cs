@@ -53,6 +53,11 @@ public partial class OS_LifeData
         {
             return;
         }
+        // Time spent at full lives earns nothing: the regrowth clock starts at this death.
+        if (lifeNum >= MaxNumLife)
+        {
+            lifeTimeStamp = Helper.getNowTimer();
+        }
         lifeNum--;
         modifyLifeTimeStamp();
     }

@@ -24,9 +24,9 @@ public class OS_SkinUnlockUI : GameWindow
         icon = transform.Find("Item/Icon").GetComponent<Image>();
         nextLocalize = transform.Find("nextGet").GetComponent<Localize>();
         nextText = transform.Find("nextGet").GetComponent<Text>();
-        Button btnEquip = transform.Find("BackBtn").GetComponent<Button>();
+        Button btnEquip = transform.Find("EquipBtn").GetComponent<Button>();
         btnEquip.onClick.AddListener(btnCallBack_Equip);
-        Button btnBack = transform.Find("EquipBtn").GetComponent<Button>();
+        Button btnBack = transform.Find("BackBtn").GetComponent<Button>();
         btnBack.onClick.AddListener(btnCallBack_Back);
     }
 

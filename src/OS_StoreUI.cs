@@ -195,7 +195,8 @@ public class OS_StoreUI : GameWindow
             isRandomIng = true;
             storePagingAry[pagingIndex].randomSkin(() =>
             {
-                isRandomIng = false;
+                // The won skin's window closes the store with the mask on; its return clears it.
+                _isRandomIng = false;
             });
         }
 

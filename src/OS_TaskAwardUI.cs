@@ -34,7 +34,7 @@ public class OS_TaskAwardUI : GameWindow
     private bool _doChangeScale;
     private bool largenState;
     private bool diminishState;
-    private float scale;
+    private float scale = 1;
 
     public override void init()
     {

@@ -12,7 +12,7 @@ public class ShowFPS : MonoBehaviour
 	{
 		Application.targetFrameRate = 60;
 		_lastInterval = Time.realtimeSinceStartup;
-		_frames = 60;
+		_frames = 0;
 	}
 	
 	void Update()

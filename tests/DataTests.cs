@@ -49,6 +49,13 @@ public class DataTests : IClassFixture<DataScene>
 		var loaded = new OS_LifeData();
 		loaded.initMData();
 		Assert.Equal(4, loaded.lifeNum);
+
+		// full for an hour: the death still costs a life
+		PlayerPrefs.SetString("lifeDataK", "5," + (Helper.getNowTimer() - 3600));
+		loaded.initMData();
+		loaded.die();
+		Assert.Equal(4, loaded.lifeNum);
+		Assert.InRange(loaded.proTimer, 298, 300);
 	}
 
 	[Fact]
@@ -196,6 +203,30 @@ public class DataTests : IClassFixture<DataScene>
 		Assert.Contains("[SDK] toast: Not enough gems to level up: --1", screen);
 		Assert.Equal(50, Gems);
 		Assert.Equal(2, loaded.OS_ArtifactData_tenBalls.getSC().cs.level);
+
+		// at the top level it pays nothing, though the other skill could rise
+		PlayerPrefs.SetString("ArtifactData_TenBalls", "{\"cs\":{\"level\":4,\"active\":true}}");
+		var top = new OS_ArtifactManage();
+		Gems = 1000;
+		Capture(() => Assert.False(top.OS_ArtifactData_tenBalls.checkLevelUp(10)));
+		Assert.Equal(1000, Gems);
+		Capture(() => Assert.True(top.OS_ArtifactData_InGemSkins.checkLevelUp(10)));
+		Assert.Equal(900, Gems);
+		Assert.Equal(1, top.OS_ArtifactData_InGemSkins.getSC().cs.level);
+	}
+
+	[Fact]
+	public void Arena_ClearingTheLastBuildingWithATierChange()
+	{
+		Dictionary<int, OS_Building> buildings = OS_ArenaManage.Manage.surviveBuildingDic;
+		Assert.NotEmpty(buildings);
+		for (int i = 0; i < 20 && buildings.Count > 0; i++)
+		{
+			int lowest = int.MaxValue;
+			foreach (int key in buildings.Keys) lowest = Math.Min(lowest, key);
+			OS_ArenaManage.Manage.clearingBuildingOnSurviveDic(lowest);
+		}
+		Assert.Empty(buildings);
 	}
 
 	[Fact]
@@ -259,6 +290,11 @@ public class DataTests : IClassFixture<DataScene>
 		Engine.Run(0.1f);
 		Assert.Equal(quality - 1, QualitySettings.GetQualityLevel());
 		Assert.True(fps == null);
+		// the first half second already counts: a 1 s frame at once drops it again
+		new GameObject("FPS").AddComponent<ShowFPS>();
+		typeof(Time).GetProperty(nameof(Time.realtimeSinceStartup)).SetValue(null, Time.realtimeSinceStartup + 1);
+		Engine.Run(0.1f);
+		Assert.Equal(quality - 2, QualitySettings.GetQualityLevel());
 	}
 
 	[Fact]

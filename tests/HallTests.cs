@@ -93,6 +93,22 @@ public class HallTests
 	}
 
 	[Fact]
+	public void DailySignIn_SignedInAgainMidCountdownRunsOneCountdown()
+	{
+		using (var run = new GameRun())
+		{
+			run.Play("wait 2");
+			// day 2's countdown runs; switching account signs in again and starts it anew, which replaces it
+			string end = run.Play("wait 2", Claim(1), "wait 4", "click " + Hall + "Seting/Seting", "wait 1",
+				"click MainCanvas/Window/OS_SetingUI(Clone)/Account/Switch", "wait 11", Claim(2), "wait 6", Claim(3), "wait 4", "show");
+			// the old one does not open day 3 a few seconds after day 2
+			Assert.DoesNotContain(Gem + "\"90\"", end);
+			Assert.Contains(Daily + "Content/Day2/Receive [button]", end);
+			Assert.Contains(Gem + "\"20\"", end);
+		}
+	}
+
+	[Fact]
 	public void DailySignIn_SevenDaysSumTheTableAwardsThenTheEntryGoes()
 	{
 		using (var run = new GameRun())

@@ -261,15 +261,15 @@ public static class PublicCalls
 		DateTime now = DateTime.Now;
 		string[] pushes = new[] { 24, 48, 168 }.Select((h, i) => "[Notification] scheduled " + now.AddHours(h).ToString("yyyy-MM-dd HH:mm",
 			CultureInfo.InvariantCulture) + " \"" + ScriptLocalization.Get("Push" + (i + 1)) + "\"").ToArray();
-		// to the background: focus off has none to cancel, the pause schedules them
+		// to the background: the pause and the focus loss schedule them once
 		Engine.Focus(false);
 		Assert.Equal(pushes, Run(0.1f).Split('\n').Where(l => l.StartsWith("[Notification]")));
-		// back: the pause ends and cancels them, focus on schedules them again
+		// back: they are cancelled and none stays scheduled while the game is in front
 		Engine.Focus(true);
-		Assert.Equal(pushes.Prepend("[Notification] cancelled 3"), Run(0.1f).Split('\n').Where(l => l.StartsWith("[Notification]")));
+		Assert.Equal(new[] { "[Notification] cancelled 3" }, Run(0.1f).Split('\n').Where(l => l.StartsWith("[Notification]")));
 		NotificationTools.Tools.NotificationMessage("Come back", 20, true);
 		Assert.Contains("[Notification] scheduled " + now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " 20:00 \"Come back\" every Day", Run(0.1f));
 		NotificationTools.Tools.Init();
-		Assert.Contains("[Notification] cancelled 4", Run(0.1f));
+		Assert.Contains("[Notification] cancelled 1", Run(0.1f));
 	}
 }

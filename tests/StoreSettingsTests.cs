@@ -38,9 +38,9 @@ public class StoreSettingsTests
 		using (GameRun run = Run())
 		{
 			string[] s = FromResult(run, "0", TwoVideos.Concat(new[] { "show" }).Concat(Draw).Concat(new[] { "show",
-				"click " + W + "OS_SkinUnlockUI(Clone)/BackBtn", "wait 1", "show", "click " + Tg0, "wait 0.5", "show" }).ToArray());
+				"click " + W + "OS_SkinUnlockUI(Clone)/EquipBtn", "wait 1", "show", "click " + Tg0, "wait 0.5", "show" }).ToArray());
 			Assert.Contains("Gem/Text \"100\"", s[1]);
-			Assert.Contains(W + "OS_SkinUnlockUI(Clone)/BackBtn/Text \"Equip\"", s[2]);
+			Assert.Contains(W + "OS_SkinUnlockUI(Clone)/EquipBtn/Text \"Equip\"", s[2]);
 			Assert.Contains("Gem/Text \"0\"", s[2]);
 			// equipped from the unlock window: the new skin's toggle is the one on
 			Assert.Contains(Tg0 + " [toggle off]", s[3]);
@@ -78,7 +78,7 @@ public class StoreSettingsTests
 		using (GameRun run = Run())
 		{
 			// five random skins on page 1: by the sixth draw one comes again; new ones are sent back unequipped
-			var draws = Enumerable.Repeat(TwoVideos.Concat(Draw).Concat(new[] { "show", "click " + W + "OS_SkinUnlockUI(Clone)/EquipBtn",
+			var draws = Enumerable.Repeat(TwoVideos.Concat(Draw).Concat(new[] { "show", "click " + W + "OS_SkinUnlockUI(Clone)/BackBtn",
 				"click " + W + "OS_ShowGiftUI(Clone)/OK", "wait 2", "show" }), 6).SelectMany(d => d);
 			string[] s = FromResult(run, "0", new[] { "click " + S + "Down/Btn", "wait 0.5", "show", "wait 1.5", "show" }.Concat(draws).ToArray());
 			Assert.Contains(S + "Failed \"", s[1]);
@@ -86,7 +86,9 @@ public class StoreSettingsTests
 			Assert.DoesNotContain(S + "Failed", s[2]);
 			int gift = s.ToList().FindIndex(x => x.Contains(W + "OS_ShowGiftUI(Clone)/Award/Text \"x100\""));
 			Assert.True(gift > 3);
-			Assert.Contains(W + "OS_SkinUnlockUI(Clone)/EquipBtn/Text \"Back\"", s[3]);
+			Assert.Contains(W + "OS_SkinUnlockUI(Clone)/BackBtn/Text \"Back\"", s[3]);
+			// back keeps the ball's first skin
+			Assert.Contains("skin=OS_Ball_3001(Clone)", s[4]);
 			// the gift pays half the skin's price (200) and goes back to the store
 			Assert.Contains("Gem/Text \"100\"", s[gift + 1]);
 			Assert.Contains(S + "Down/Btn [button]", s[gift + 1]);
