@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -222,9 +223,7 @@ public class DataTests : IClassFixture<DataScene>
 		Assert.NotEmpty(buildings);
 		for (int i = 0; i < 20 && buildings.Count > 0; i++)
 		{
-			int lowest = int.MaxValue;
-			foreach (int key in buildings.Keys) lowest = Math.Min(lowest, key);
-			OS_ArenaManage.Manage.clearingBuildingOnSurviveDic(lowest);
+			OS_ArenaManage.Manage.clearingBuildingOnSurviveDic(buildings.Keys.Min());
 		}
 		Assert.Empty(buildings);
 	}
