@@ -52,7 +52,7 @@ public class DailyBonusItem : MonoBehaviour {
 
     #region 按钮事件相关
     private void btnCallBack_Get() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         giftState = GiftState.AlreadyGet;
 
         if (actionCallBack != null) {

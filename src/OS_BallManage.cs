@@ -67,7 +67,7 @@ public class OS_BallManage : MonoBehaviour {
                     rb.isKinematic = true;
                     broken.SetActive(true);
                     ballParent.gameObject.SetActive(false);
-                    SoundManager.Manage.playEffectById(2004);
+                    SoundManager.Manage.playEffectById((int)SoundClip.Die);
 
                     StartCoroutine(fireworksDelayedEvent(0));
                     break;
@@ -157,7 +157,7 @@ public class OS_BallManage : MonoBehaviour {
         }
         baofaParticle.gameObject.SetActive(false);
         thump.SetActive(true);
-        SoundManager.Manage.playEffectById(2003);
+        SoundManager.Manage.playEffectById((int)SoundClip.Skill);
         float timer = consumeTime;
         while (timer > 0) {
             timer -= Time.deltaTime;
@@ -243,7 +243,7 @@ public class OS_BallManage : MonoBehaviour {
                     OS_Terrace terrace = collider.transform.GetComponentInParent<OS_Terrace>();
                     // A streak of three or more smashes the terrace, but the ball still bounces.
                     if (consecutive >= 3) {
-                        SoundManager.Manage.playEffectById(2005);
+                        SoundManager.Manage.playEffectById((int)SoundClip.Thump);
                         currentBuilding.onThroughCheckPoint(consecutive, true);
                         onColliderTerrace(terrace);
                         showShatter();
@@ -259,7 +259,7 @@ public class OS_BallManage : MonoBehaviour {
                 } else {
                     // While invincible, every terrace is smashed and counts as a pass, so the
                     // streak keeps growing.
-                    SoundManager.Manage.playEffectById(2005);
+                    SoundManager.Manage.playEffectById((int)SoundClip.Thump);
                     throughCount++;
                     consecutive++;
                     currentBuilding.onThroughCheckPoint(consecutive, true);
@@ -268,9 +268,9 @@ public class OS_BallManage : MonoBehaviour {
             } else if (collider.CompareTag("PassCollider")) {
                 showSpeedLine(true);
                 if (CurrentBallState.Equals(BallState.Normalcy)) {
-                    SoundManager.Manage.playEffectById(2002);
+                    SoundManager.Manage.playEffectById((int)SoundClip.BreakUp);
                 } else {
-                    SoundManager.Manage.playEffectById(2005);
+                    SoundManager.Manage.playEffectById((int)SoundClip.Thump);
                     showShatter();
                 }
                 throughCount++;
@@ -295,7 +295,7 @@ public class OS_BallManage : MonoBehaviour {
         rb.velocity = transform.up * 6.5f;
         anim.Play();
         consecutive = 0;
-        SoundManager.Manage.playEffectById(2001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Hit);
     }
 
     void OnTriggerExit(Collider collider) {

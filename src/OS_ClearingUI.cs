@@ -224,7 +224,7 @@ public class OS_ClearingUI : GameWindow {
         GA_Ctrl.JieSuan_GiftClick();
         GA_Ctrl.Gift_VideoWatchClick();
 
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         if (SingleClass<OS_GameManage>.Interface.IsRewardVideoAdLoaded) {
             AdMgr.Instance.ShowRewardVideoAd(onResulit_GetPackage);
         }
@@ -248,7 +248,7 @@ public class OS_ClearingUI : GameWindow {
     public void btnCallBack_ReturnHall() {
         GA_Ctrl.JieSuan_GoHomeClick();
 
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         gotoUI(() => {
             BaseManage<EventManage>.Manage.InvokeEvent(EventKey.ReturnToTheHall, null);
         }, false);
@@ -256,7 +256,7 @@ public class OS_ClearingUI : GameWindow {
 
     /** 再来一局 */
     public void btnCallBack_restar() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         gotoUI(() => {
             BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameEnterArena, null);
         }, false);
@@ -265,7 +265,7 @@ public class OS_ClearingUI : GameWindow {
 
     /** 换皮肤 */
     public void btnCallBack_Skin() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         gotoUI(() => {
             WindowManage.Manage.createWindow<OS_StoreUI>(WindowID.OS_StoreUI, (storeUI) => {
                 storeUI.show();
@@ -275,7 +275,7 @@ public class OS_ClearingUI : GameWindow {
 
     /** 设置 */
     public void btnCallBack_Seting() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         gotoUI(() => {
             WindowManage.Manage.createWindow<OS_SetingUI>(WindowID.OS_SetingUI, (ws) => {
                 ws.showSeting();
@@ -284,11 +284,11 @@ public class OS_ClearingUI : GameWindow {
     }
 
     public void btnCallBack_Facebook() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
     }
 
     public void btnCallBack_notAds() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         hint.SetActive(true);
         CancelInvoke();
         Invoke("closeHint", 1.0f);

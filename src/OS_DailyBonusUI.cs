@@ -80,7 +80,7 @@ public class OS_DailyBonusUI : GameWindow {
 
     #region 按钮事件相关
     public void btnCallBack_Close() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         WindowManage.Manage.onReturnToThePreviousLayer();
         gameObject.SetActive(false);
     }

@@ -471,7 +471,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 
 	private void onArenaBePromoted(object obj)
 	{
-		SoundManager.Manage.playEffectById(3004);
+		SoundManager.Manage.playEffectById((int)SoundClip.Promoted);
 		CurrentGameState = GameState.Stop;
 		WindowManage.Manage.createWindow<OS_PromotedUI>(WindowID.OS_PromotedUI, delegate (OS_PromotedUI promotedUI)
 		{

@@ -289,7 +289,7 @@ public class OS_GemManage : MonoBehaviour
 		StopAllCoroutines();
 		if (changeValue > 0)
 		{
-			SoundManager.Manage.playEffectById(1004);
+			SoundManager.Manage.playEffectById((int)SoundClip.GemDisperse);
 			playGetGemEffect(startPos, delegate
 			{
 				StartCoroutine(doGradualChange(startNum, changeValue, num));
@@ -303,7 +303,7 @@ public class OS_GemManage : MonoBehaviour
 
 	private IEnumerator doGradualChange(float startNum, int changeValue, int targetNum)
 	{
-		SoundManager.Manage.playEffectById(1003);
+		SoundManager.Manage.playEffectById((int)SoundClip.GemAdd);
 		int ascending = changeValue / Mathf.Abs(changeValue);
 		while (true)
 		{

@@ -84,7 +84,7 @@ public class OS_HallUI : GameWindow {
     #region 按钮事件相关
     /** 闯关模式 */
     public void btnCallBack_StageMode() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         playFinishAnimation(anim, "HallAnimation", () => {
             OS_ArenaManage.Manage.setArenaType(ArenaType.StageMode);
             BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameEnterArena, false);
@@ -94,7 +94,7 @@ public class OS_HallUI : GameWindow {
 
     /** 无尽模式 */
     public void btnCallBack_EndlessMode() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         playFinishAnimation(anim, "HallAnimation", () => {
             OS_ArenaManage.Manage.setArenaType(ArenaType.EndlessMode);
             BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameEnterArena, false);
@@ -132,11 +132,11 @@ public class OS_HallUI : GameWindow {
     }
 
     public void btnCallBack_Facebook() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
     }
 
     public void btnCallBack_Rank() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
     }
 
     #region 其它
@@ -150,7 +150,7 @@ public class OS_HallUI : GameWindow {
 
     /** 关闭到指定,界面 */
     private void gotoUI(System.Action actionCallBak) {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         mask.SetActive(true);
 
         WindowManage.Manage.addPreviousLayer(returnCallBack);

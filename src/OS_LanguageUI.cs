@@ -53,14 +53,14 @@ public class OS_LanguageUI : GameWindow
 
     private void onValueChanged_Language(string language)
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         this.language = language;
         really.SetActive(true);
     }
 
     private void btnCallBack_Ok()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         OS_GameManage.Interface.setLanguage(language);
         this.gameObject.SetActive(false);
     }
@@ -83,7 +83,7 @@ public class OS_LanguageUI : GameWindow
                 tgAry[index].isOn = false;
             }
         }
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         this.gameObject.SetActive(false);
     }
 

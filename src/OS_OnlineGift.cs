@@ -58,7 +58,7 @@ public class OS_OnlineGift : GameWindow
 
     public void btnCallBack_Close()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         mask.SetActive(true);
         playFinishAnimation(anim, "OnlineGift", delegate ()
         {

@@ -24,14 +24,14 @@ public class OS_PraiseUI : GameWindow
 
     private void btnCallBack_Ok()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         AdMgr.Instance.btnYes();
         hide();
     }
 
     private void btnCallBack_No()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         OS_User.Mange._refusedToNumber += 1;
         hide();
     }

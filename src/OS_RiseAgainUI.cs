@@ -74,7 +74,7 @@ public class OS_RiseAgainUI : GameWindow
 
     public void btnCallBack_Continue()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         isWatchIng = true;
         GA_Ctrl.Fuhuo_VideoWatchClick();
         AdMgr.Instance.ShowRewardVideoAd(onResulit_Again);
@@ -89,7 +89,7 @@ public class OS_RiseAgainUI : GameWindow
             if (Time.realtimeSinceStartup - startTime > 1)
             {
                 startTime = Time.realtimeSinceStartup;
-                SoundManager.Manage.playEffectById(3003);
+                SoundManager.Manage.playEffectById((int)SoundClip.Restar);
             }
 
             biosphere.fillAmount -= Time.deltaTime / 10;
@@ -104,7 +104,7 @@ public class OS_RiseAgainUI : GameWindow
 
     public void btnCallBack_Back()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameClearing, null);
         closeWindow();
     }

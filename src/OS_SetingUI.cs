@@ -107,19 +107,19 @@ public class OS_SetingUI : GameWindow
     {
         bgmOn.SetActive(state == 0);
         bgmOff.SetActive(state == 1);
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         SoundManager.Manage.SavePlayState = state;
     }
 
     public void btnCallBack_Operate(int value)
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         operateValue += value;
     }
 
     public void btnCallBack_Back()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         if (operateValue != OS_User.Mange.Operate)
         {
             OS_User.Mange.Operate = operateValue;
@@ -137,7 +137,7 @@ public class OS_SetingUI : GameWindow
 
     public void btnCallBack_language()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         WindowManage.Manage.createWindow<OS_LanguageUI>(WindowID.OS_LanguageUI, (language) =>
         {
             language.show();

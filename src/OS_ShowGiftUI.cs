@@ -40,7 +40,7 @@ public class OS_ShowGiftUI : GameWindow
 
     public void btnCallBack_Close()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         mask.SetActive(true);
         OS_GemManage.Instance.onGemChange(awardGem, new Vector2(85, -150));
         playFinishAnimation(anim, "OnlineGift", delegate ()

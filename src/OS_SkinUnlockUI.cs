@@ -54,14 +54,14 @@ public class OS_SkinUnlockUI : GameWindow
 
     public void btnCallBack_Back()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         skinIndex = OS_User.Mange._useSkin;
         closeUI();
     }
 
     public void btnCallBack_Equip()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         BaseManage<EventManage>.Manage.InvokeEvent(EventKey.PlayChangeSkin, skinIndex);
         OS_User.Mange._useSkin = skinIndex;
         closeUI();

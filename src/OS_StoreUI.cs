@@ -178,7 +178,7 @@ public class OS_StoreUI : GameWindow
 
     public void btnCallBack_RandomUnlock()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
 
         if (isRandomIng)
         {
@@ -290,7 +290,7 @@ public class OS_StoreUI : GameWindow
 
     public void btnCallBack_Back()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
 
         if (!isRandomIng)
         {
@@ -407,7 +407,7 @@ public class StorePaging : MonoBehaviour
 
             int index = indexAry[i];
 
-            SoundManager.Manage.playEffectById(1002);
+            SoundManager.Manage.playEffectById((int)SoundClip.RandomTurn);
 
             itemArray[index].showChecked();
 
@@ -602,7 +602,7 @@ public class StoreItem : MonoBehaviour
         {
             if (OS_StoreUI.playButtonClip)
             {
-                SoundManager.Manage.playEffectById(1001);
+                SoundManager.Manage.playEffectById((int)SoundClip.Button);
             }
             State = StoreItemState.Equip;
         }
@@ -614,7 +614,7 @@ public class StoreItem : MonoBehaviour
 
     public void getTheSkin()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         if (onBuySkinCallBack != null)
         {
             onBuySkinCallBack.Invoke(data);
@@ -774,7 +774,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         {
             return;
         }
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         int tmp = currentPageIndex + value;
         tmp = Mathf.Clamp(tmp, 0, posList.Count - 1);
         if(tmp != currentPageIndex)

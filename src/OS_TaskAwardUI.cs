@@ -78,7 +78,7 @@ public class OS_TaskAwardUI : GameWindow
 
     public void btnCallBack_Double()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         AdMgr.Instance.ShowRewardVideoAd(onResulit_Double);
 
         GA_Ctrl.Task_VideoWatchClick();
@@ -103,7 +103,7 @@ public class OS_TaskAwardUI : GameWindow
 
     public void btnCallBack_Back()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         mask.SetActive(true);
         closeTaskAward();
     }
