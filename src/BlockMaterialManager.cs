@@ -105,10 +105,10 @@ public class BlockMaterialManager
             switch (type)
             {
                 case TerraceMaterialType.Security:
-                    c = bMainSeries ? (Color)defaultBottonColor : (Color)defaultBottonColor_2; 
+                    c = bMainSeries ? defaultBottonColor : defaultBottonColor_2; 
                     break;
                 case TerraceMaterialType.Obstacle:
-                    c = bMainSeries ? (Color)colorA : (Color)colorA_2;
+                    c = bMainSeries ? colorA : colorA_2;
                     break;
                 case TerraceMaterialType.Smashed:
                     c = new Color(0.59862f, 0.0431f, 0.12652f);
@@ -157,10 +157,10 @@ public class BlockMaterialManager
             switch (type)
             {
                 case TerraceMaterialType.Security:
-                    c = bMainSeries ? (Color)defaultBottonColor : (Color)defaultBottonColor_2; ;
+                    c = bMainSeries ? defaultBottonColor : defaultBottonColor_2;
                     break;
                 case TerraceMaterialType.Obstacle:
-                    c = bMainSeries ? (Color)colorA : (Color)colorA_2;
+                    c = bMainSeries ? colorA : colorA_2;
                     break;
                 case TerraceMaterialType.Smashed:
                     c = new Color(0.59862f, 0.0431f, 0.12652f);

@@ -102,7 +102,7 @@ public class OS_AffieManage : SingleClass<OS_AffieManage>
         else
         {
 
-            GameObject obj = GameObject.Instantiate(affiePrefab) as GameObject;
+            GameObject obj = GameObject.Instantiate(affiePrefab);
             affie = obj.AddComponent<Affie>();
             affie.transform.SetParent(transform, false);
         }

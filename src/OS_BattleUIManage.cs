@@ -80,7 +80,7 @@ public class OS_BattleUIManage : MonoBehaviour {
             barValue++;
             // Fill is passes divided by ToPoint minus 1, clamped to 0..1. With ToPoint 11 and
             // barValue 4 the bar is 0.4 full.
-            bar.fillAmount = Mathf.Clamp01(barValue/((OS_ArenaManage.Manage.ToPoint-1)*1f));
+            bar.fillAmount = Mathf.Clamp01(barValue/(OS_ArenaManage.Manage.ToPoint-1));
             // The guide hides itself once more than three passes are counted.
             if (guidance.gameObject.activeSelf && barValue > 3) guidance.gameObject.SetActive(false);
         }

@@ -27,9 +27,9 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 	{
 		get
 		{
-			if ((UnityEngine.Object)_languageManage == (UnityEngine.Object)null)
+			if (_languageManage == null)
 			{
-				_languageManage = ((Component)base.transform).GetComponent<I2.Loc.SetLanguage>();
+				_languageManage = transform.GetComponent<I2.Loc.SetLanguage>();
 			}
 			return _languageManage;
 		}
@@ -68,7 +68,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 			case GameState.InHall:
 				cameraManage.setOffsetY(1f, false);
 				OS_ArenaManage.Manage.clearingSurvive();
-				((Component)battleManage).gameObject.SetActive(false);
+				battleManage.gameObject.SetActive(false);
 				hallManage.init();
 				ballManage.onHall();
 				cameraManage.onHall();
@@ -77,7 +77,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 			case GameState.InGame:
 				battleManage.showMask(false);
 				battleManage.showMain();
-				((Component)hallManage).gameObject.SetActive(false);
+				hallManage.gameObject.SetActive(false);
 				OS_ArenaManage.Manage.AllBuilding.localEulerAngles = Vector3.zero;
 				ballManage.reset();
 				SingleClass<OS_RotateManage>.Interface.setRotateState(true);
@@ -181,7 +181,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		NotificationTools.Tools.Init();
 		NativeConnect.Connect.callLogin(string.Empty, onLoginSuccess, onChange);
 		NativeConnect.Connect.addListener("Exit", onQuitGame);
-		((Component)base.transform.Find("Adjust")).gameObject.SetActive(NativeConnect.Connect.UserAdjust);
+		transform.Find("Adjust").gameObject.SetActive(NativeConnect.Connect.UserAdjust);
 	}
 
 	private void onChange(string info)
@@ -255,7 +255,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 
 	private void onPlayFreeFallEnd(object obj)
 	{
-		ballFallingPosY = ((Component)ballManage).transform.position.y;
+		ballFallingPosY = ballManage.transform.position.y;
 		StartCoroutine(startCreate());
 		CurrentGameState = GameState.InGame;
 	}
@@ -334,7 +334,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 	private void gameToContinue(object obj)
 	{
 		OS_ArenaManage.Manage.onContinue();
-		((Component)ballManage).transform.position = new Vector3(((Component)ballManage).transform.position.x, OS_ArenaManage.Manage.getContinuePoint, 0f);
+		ballManage.transform.position = new Vector3(ballManage.transform.position.x, OS_ArenaManage.Manage.getContinuePoint, 0f);
 		CurrentGameState = GameState.InGame;
 		OS_User.Mange.RiseAgainCount++;
 		OS_User.Mange._gameIntervalNum = 0;

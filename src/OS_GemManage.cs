@@ -44,7 +44,7 @@ public class OS_GemManage : MonoBehaviour
 			{
 				get
 				{
-					if ((UnityEngine.Object)_rectTm == (UnityEngine.Object)null)
+					if (_rectTm == null)
 					{
 						_rectTm = base.transform as RectTransform;
 					}
@@ -85,9 +85,9 @@ public class OS_GemManage : MonoBehaviour
 			public void init(int index, UnityEngine.Vector2 endPos, Action onMoveEndCallBack)
 			{
 				int num = index * 60 - 30;
-				secondMoveTime = (float)index * 0.1f + 2f;
-				inCirclePos.x = r * Mathf.Cos((float)num * (float)Math.PI / 180f);
-				inCirclePos.y = r * Mathf.Sin((float)num * (float)Math.PI / 180f);
+				secondMoveTime = index * 0.1f + 2f;
+				inCirclePos.x = r * Mathf.Cos(num * (float)Math.PI / 180f);
+				inCirclePos.y = r * Mathf.Sin(num * (float)Math.PI / 180f);
 				terminationPoint = endPos;
 				this.onMoveEndCallBack = onMoveEndCallBack;
 			}
@@ -154,7 +154,7 @@ public class OS_GemManage : MonoBehaviour
 		{
 			this.effectObj = effectObj;
 			gemParent = effectObj.transform.GetChild(0).GetComponent<RectTransform>();
-			GameObject gameObject = ((Component)gemParent.GetChild(0)).gameObject;
+			GameObject gameObject = gemParent.GetChild(0).gameObject;
 			gameObject.AddComponent<EffectItem>();
 			goldAry = new EffectItem[6];
 			for (int i = 0; i < goldAry.Length; i++)
@@ -208,7 +208,7 @@ public class OS_GemManage : MonoBehaviour
 	{
 		get
 		{
-			if ((UnityEngine.Object)_instance == (UnityEngine.Object)null)
+			if (_instance == null)
 			{
 				GameObject gameObject = Resources.Load<GameObject>("Gold/OS_GemManage");
 				gameObject = UnityEngine.Object.Instantiate(gameObject);
@@ -229,7 +229,7 @@ public class OS_GemManage : MonoBehaviour
 		{
 			if (_gemEffect == null)
 			{
-				GameObject effectObj = ((Component)base.transform.Find("Effect")).gameObject;
+				GameObject effectObj = transform.Find("Effect").gameObject;
 				Vector2 targetPos = new Vector2(gem.transform.localPosition.x, gem.transform.localPosition.y);
 				_gemEffect = new GemEffect(effectObj, targetPos);
 			}
@@ -251,9 +251,9 @@ public class OS_GemManage : MonoBehaviour
 
 	public void init()
 	{
-		if ((UnityEngine.Object)gem == (UnityEngine.Object)null)
+		if (gem == null)
 		{
-			gem = ((Component)base.transform.Find("Gem")).gameObject;
+			gem = transform.Find("Gem").gameObject;
 			if (BaseManage<FullScreenAdaptation>.Manage.isFullScreen)
 			{
 				RectTransform component = gem.GetComponent<RectTransform>();
@@ -261,7 +261,7 @@ public class OS_GemManage : MonoBehaviour
 				anchoredPosition.y = -55f;
 				component.anchoredPosition = anchoredPosition;
 			}
-			gemText = ((Component)base.transform.Find("Gem/Text")).GetComponent<Text>();
+			gemText = transform.Find("Gem/Text").GetComponent<Text>();
 		}
 		gemText.text = PlayerGem + string.Empty;
 	}
@@ -307,17 +307,17 @@ public class OS_GemManage : MonoBehaviour
 		int ascending = changeValue / Mathf.Abs(changeValue);
 		while (true)
 		{
-			startNum += Time.deltaTime * (float)changeValue;
+			startNum += Time.deltaTime * changeValue;
 			yield return new WaitForEndOfFrame();
 			gemText.text = (int)startNum + string.Empty;
 			if (ascending > 0)
 			{
-				if (startNum >= (float)targetNum)
+				if (startNum >= targetNum)
 				{
 					break;
 				}
 			}
-			else if (startNum <= (float)targetNum)
+			else if (startNum <= targetNum)
 			{
 				break;
 			}

@@ -22,7 +22,7 @@ public class OS_ShowGiftUI : GameWindow
         anim = transform.GetComponent<Animation>();
         award = transform.Find("Award/Text").GetComponent<Text>();
         mask = transform.Find("Mask").gameObject;
-        guangTm = transform.Find("guang") as RectTransform;
+        guangTm = transform.Find("guang");
 
         Button btnClose = transform.Find("OK").GetComponent<Button>();
         btnClose.onClick.AddListener(btnCallBack_Close);

@@ -20,7 +20,7 @@ public class OS_SkinUnlockUI : GameWindow
     public override void init()
     {
         anim = transform.GetComponent<Animation>();
-        guangTm = transform.Find("guang") as RectTransform;
+        guangTm = transform.Find("guang");
         icon = transform.Find("Item/Icon").GetComponent<Image>();
         nextLocalize = transform.Find("nextGet").GetComponent<Localize>();
         nextText = transform.Find("nextGet").GetComponent<Text>();
