@@ -42,8 +42,7 @@ public class CheckPointData : Data {
                 }
             }
             // Each read picks a new element uniformly, so "2,5,9" returns 2, 5 or 9.
-            int result = parameterArray[UnityEngine.Random.Range( 0 , parameterArray.Length )];
-            return result;
+            return parameterArray[UnityEngine.Random.Range( 0 , parameterArray.Length )];
         }
     }
 

@@ -20,8 +20,7 @@ public class GameSettingManager
 
     public bool getFirstGame()
     {
-        int a = PlayerPrefs.GetInt(cStr.firstGame_O_K, 0);
-        return a == 1;
+        return PlayerPrefs.GetInt(cStr.firstGame_O_K, 0) == 1;
     }
     #endregion
 
@@ -33,8 +32,7 @@ public class GameSettingManager
 
     public bool isFirstSetSeailsEnd()
     {
-        int a = PlayerPrefs.GetInt(cStr.setFirstSkin, 0);
-        return a == 1;
+        return PlayerPrefs.GetInt(cStr.setFirstSkin, 0) == 1;
     }
     #endregion
 

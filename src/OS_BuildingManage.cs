@@ -22,8 +22,7 @@ public class OS_BuildingManage : BaseManage<OS_BuildingManage> {
             if (buildingPrefabs == null) {
                 buildingPrefabs = Resources.Load<GameObject>("Building/OS_Building");
             }
-            GameObject g = null;
-            g = Object.Instantiate(buildingPrefabs);
+            GameObject g = Object.Instantiate(buildingPrefabs);
             go = g.GetComponent<OS_Building>();
         }
         return go;

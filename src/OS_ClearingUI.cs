@@ -236,9 +236,7 @@ public class OS_ClearingUI : GameWindow {
             onlineGiftImage.raycastTarget = false;
             giftGo.SetActive(false);
 
-            int packageId = OS_User.Mange._packageId;
-
-            BaseManage<EventManage>.Manage.InvokeEvent(EventKey.UpDatePackage, packageId);
+            BaseManage<EventManage>.Manage.InvokeEvent(EventKey.UpDatePackage, OS_User.Mange._packageId);
 
             OS_GemManage.Instance.onGemChange(packageAward, gemDorpVec);
         }

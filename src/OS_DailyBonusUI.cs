@@ -24,8 +24,7 @@ public class OS_DailyBonusUI : GameWindow {
         Transform item = transform.Find("Centre/Content");
         bonuArray = new DailyBonusItem[item.childCount];
         for (int i = 0; i < item.childCount; i++) {
-            DailyBonusItem createItem = null;
-            createItem = item.GetChild(i).gameObject.AddComponent<DailyBonusItem>();
+            DailyBonusItem createItem = item.GetChild(i).gameObject.AddComponent<DailyBonusItem>();
             LoginPackData data = DataManage.Manage.getTable<LoginPackData>().getData(i + 1);
             createItem.init(data, getGift);
 

@@ -519,8 +519,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 				{
 					if (showInterAd)
 					{
-						var curAdCtrl = AdMgr.Instance;
-						curAdCtrl.ShowInterAd(delegate
+						AdMgr.Instance.ShowInterAd(delegate
 						{
 							BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameEnterArena, null);
 						});

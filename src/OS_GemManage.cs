@@ -275,8 +275,7 @@ public class OS_GemManage : MonoBehaviour
 
 	public void onGemChange(int changeValue)
 	{
-		int num = PlayerGem;
-		int gemNum = num + changeValue;
+		int gemNum = PlayerGem + changeValue;
 		OS_User.Mange.changeGem(gemNum);
 		gemText.text = gemNum + string.Empty;
 	}

@@ -26,8 +26,7 @@ public class OS_PromotedUI : GameWindow
 
         localize.SetTerm("Battle_LevelPass", null);
 
-        string newText = promotedText.text;
-        promotedText.text = string.Format(newText, level);
+        promotedText.text = string.Format(promotedText.text, level);
     }
 
     public void onAnimtionEnd()

@@ -113,7 +113,6 @@ public class OS_StoreUI : GameWindow
             for (int i = 1; i <= storePagingAry.Length; i++)
             {
                 GameObject go = null;
-                StorePaging storePaging = null;
                 if (i == 1)
                 {
                     go = pagingPrefab;
@@ -124,9 +123,7 @@ public class OS_StoreUI : GameWindow
                     go = Instantiate(pagingPrefab);
                     go.transform.SetParent(content, false);
                 }
-                storePaging = go.GetComponent<StorePaging>();
-
-                storePagingAry[i - 1] = storePaging;
+                storePagingAry[i - 1] = go.GetComponent<StorePaging>();
             }
 
             dots = new GameObject[storePagingAry.Length];

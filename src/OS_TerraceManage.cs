@@ -60,8 +60,7 @@ public class OS_TerraceManage : BaseManage<OS_TerraceManage> {
                 GameObject prefabsGo = Resources.Load<GameObject>( string.Format( "Terrace/OS_{0:s}_{1:D}" , type.ToString() , index ) );
                 prefabsDic[type].Add( index , prefabsGo );
             }
-            GameObject go = null;
-            go = Object.Instantiate( prefabsDic[type][index] );
+            GameObject go = Object.Instantiate( prefabsDic[type][index] );
             terrace = go.GetComponent<OS_Terrace>();
         }
         // Recycled pieces come back inactive, so every returned piece is switched on here.

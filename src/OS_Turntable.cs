@@ -109,8 +109,7 @@ public class OS_Turntable : GameWindow
                 defaultColor = Color.white;
             }
 
-            TurntableItem teItem = new TurntableItem(itemObj, defaultColor);
-            itemAry[i] = teItem;
+            itemAry[i] = new TurntableItem(itemObj, defaultColor);
         }
 
     }

@@ -27,8 +27,7 @@ public class PackageData : Data
 			if (awardNumClamp == null)
 				jxAward();
 
-			int awardNum = UnityEngine.Random.Range(awardNumClamp[0], awardNumClamp[1]);
-			return awardNum;
+			return UnityEngine.Random.Range(awardNumClamp[0], awardNumClamp[1]);
 		}
 	}
 	

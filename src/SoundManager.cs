@@ -57,8 +57,7 @@ public class SoundManager : MonoBehaviour
 	{
 		get
 		{
-            int num = PlayerPrefs.GetInt(PP_SOUND_PLAY_STATE, 1);
-			return num;
+            return PlayerPrefs.GetInt(PP_SOUND_PLAY_STATE, 1);
 		}
 		set
 		{
@@ -192,15 +191,13 @@ public class SoundManager : MonoBehaviour
 	
 	private AudioSource createAudioSource()
 	{
-		AudioSource audioSource = transform.gameObject.AddComponent<AudioSource>();
-		return audioSource;
+		return transform.gameObject.AddComponent<AudioSource>();
 	}
 	
 	private AudioClip getAudioClipById(int id)
 	{
 		if (!audioClipArray.ContainsKey (id)) {
-			AudioClip oaClip = Resources.Load<AudioClip> ("Sound/OS_"+id);
-			audioClipArray.Add (id, oaClip);
+			audioClipArray.Add (id, Resources.Load<AudioClip> ("Sound/OS_"+id));
 		}
 		return audioClipArray [id];
 	}
