@@ -62,13 +62,13 @@ public class DailyBonusItem : MonoBehaviour {
     #endregion
 
     public void updateState(bool isCanGetGift) {
-        if (packData.id.Equals(OS_User.Mange._dailyBonusId)) {
+        if (packData.id.Equals(OS_User.Manage._dailyBonusId)) {
             if (isCanGetGift) {
                 giftState = GiftState.AbleToGet;
             } else {
                 giftState = GiftState.NotGet;
             }
-        } else if (packData.id < OS_User.Mange._dailyBonusId) {
+        } else if (packData.id < OS_User.Manage._dailyBonusId) {
             giftState = GiftState.AlreadyGet;
         } else {
             giftState = GiftState.NotGet;

@@ -96,7 +96,7 @@ public class OS_ArenaManage {
                     setArenaLeve (DataManage.Manage.getTable<ArenaLayoutData> ().table.Count);
                     break;
                 case ArenaType.StageMode:
-                    setArenaLeve (OS_User.Mange._arenaLevel);
+                    setArenaLeve (OS_User.Manage._arenaLevel);
                     break;
             }
         }
@@ -125,7 +125,7 @@ public class OS_ArenaManage {
             lastArenaLeve = arenaTempId;
             ArenaLayoutData arenLayoutData = DataManage.Manage.getTable<ArenaLayoutData> ().getData (lastArenaLeve);
             if (CurrentArenaType.Equals (ArenaType.StageMode))
-                fraction = OS_User.Mange._arenaLevel;
+                fraction = OS_User.Manage._arenaLevel;
             else
                 fraction = arenLayoutData.fraction;
 
@@ -151,7 +151,7 @@ public class OS_ArenaManage {
             id = UnityEngine.Random.Range (1, DataManage.Manage.getTable<ArenaLayoutData> ().table.Count);
         }
         ArenaLayoutData arenLayoutData = DataManage.Manage.getTable<ArenaLayoutData> ().getData (id);
-        ItemData itemData = DataManage.Manage.getTable<ItemData> ().getData(OS_User.Mange._useSkin-3000);
+        ItemData itemData = DataManage.Manage.getTable<ItemData> ().getData(OS_User.Manage._useSkin-3000);
         BaseManage<OS_TerraceMaterialManage>.Manage.setMatericalColor (arenLayoutData.obstacleColor, arenLayoutData.obstacleHDR, arenLayoutData.securityHDR, itemData.color);
     }
 

@@ -137,7 +137,7 @@ public class OS_BallManage : MonoBehaviour {
         thump = transform.Find("thump").gameObject;
 
 		BaseManage<EventManage>.Manage.AddEventListener(EventKey.PlayChangeSkin, setBallSkin);
-        setBallSkin(OS_User.Mange._useSkin);
+        setBallSkin(OS_User.Manage._useSkin);
 
         Physics.gravity = new Vector3(0, -12, 0);
         throughCount = 0;

@@ -56,15 +56,15 @@ public class OS_BattleUIManage : MonoBehaviour {
         // shows energy and the endless best.
         if (OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.StageMode)) {
             levelObj.gameObject.SetActive(true);
-            currentLevel.text = OS_User.Mange._arenaLevel+string.Empty;
-            bestScore.text = OS_User.Mange.StageMaxScore+string.Empty;
+            currentLevel.text = OS_User.Manage._arenaLevel+string.Empty;
+            bestScore.text = OS_User.Manage.StageMaxScore+string.Empty;
             // Starts one below the current tier; the call below adds one back, so tier 3 shows
             // as 3 passes.
             barValue = OS_ArenaManage.Manage.CurrentTier - 1;
             upDateProgress(null);
         } else {
             energyObj.SetActive(true);
-            bestScore.text = OS_User.Mange.EndlessScore+string.Empty;
+            bestScore.text = OS_User.Manage.EndlessScore+string.Empty;
         }
         showMask(false);
     }

@@ -141,9 +141,9 @@ public class OS_ClearingUI : GameWindow {
         currentScore.text = score + string.Empty;
         gemText.text = "+" + gemNum;
         if (OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.StageMode)) {
-            bestScore.text = OS_User.Mange.StageMaxScore + string.Empty;
+            bestScore.text = OS_User.Manage.StageMaxScore + string.Empty;
         } else {
-            bestScore.text = OS_User.Mange.EndlessScore + string.Empty;
+            bestScore.text = OS_User.Manage.EndlessScore + string.Empty;
         }
         isgetTaskAward = false;
         gameObjShow();
@@ -163,7 +163,7 @@ public class OS_ClearingUI : GameWindow {
         if (packageId < DataManage.Manage.getTable<PackageData>().table.Count) {
             packageId = Mathf.Clamp(packageId, 1, DataManage.Manage.getTable<PackageData>().table.Count);
             PackageData data = DataManage.Manage.getTable<PackageData>().getData(packageId);
-            OS_User.Mange.setPackageTime(data.waitTime);
+            OS_User.Manage.setPackageTime(data.waitTime);
             upDatePackage();
         } else {
             giftObj.SetActive(false);
@@ -178,9 +178,9 @@ public class OS_ClearingUI : GameWindow {
     }
 
     private IEnumerator upDatePackageTime() {
-        if (OS_User.Mange._packageId < DataManage.Manage.getTable<PackageData>().table.Count) {
+        if (OS_User.Manage._packageId < DataManage.Manage.getTable<PackageData>().table.Count) {
             giftObj.SetActive(SingleClass<OS_GameManage>.Interface.IsRewardVideoAdLoaded);
-            System.DateTime pauseT = System.Convert.ToDateTime(OS_User.Mange.PackageTime);
+            System.DateTime pauseT = System.Convert.ToDateTime(OS_User.Manage.PackageTime);
             System.DateTime resumeT = System.DateTime.Now;
             if (resumeT >= pauseT) {
                 upDateTimeShow(0);
@@ -203,8 +203,8 @@ public class OS_ClearingUI : GameWindow {
 
     private void upDateTimeShow(int seconds) {
         if (seconds <= 0) {
-            OS_User.Mange._packageId = Mathf.Clamp(OS_User.Mange._packageId, 1, 6);
-            PackageData data = DataManage.Manage.getTable<PackageData>().getData(OS_User.Mange._packageId);
+            OS_User.Manage._packageId = Mathf.Clamp(OS_User.Manage._packageId, 1, 6);
+            PackageData data = DataManage.Manage.getTable<PackageData>().getData(OS_User.Manage._packageId);
             packageAward = data.AwardNum;
             giftGem.text = "+" + packageAward;
             onlineGiftImage.raycastTarget = true;
@@ -236,7 +236,7 @@ public class OS_ClearingUI : GameWindow {
             onlineGiftImage.raycastTarget = false;
             giftGo.SetActive(false);
 
-            BaseManage<EventManage>.Manage.InvokeEvent(EventKey.UpDatePackage, OS_User.Mange._packageId);
+            BaseManage<EventManage>.Manage.InvokeEvent(EventKey.UpDatePackage, OS_User.Manage._packageId);
 
             OS_GemManage.Instance.onGemChange(packageAward, gemDorpVec);
         }
@@ -337,31 +337,31 @@ public class OS_ClearingUI : GameWindow {
 
     private void upDateTask(ref bool isAccomplish) {
         int num = DataManage.Manage.getTable<TaskData>().table.Count;
-        if (OS_User.Mange._taskId <= num) {
-            chalengeValue.text = string.Format("<color=#6664B3FF>{0:D}</color>/{1:D}", OS_User.Mange._taskId, num);
-            TaskData data = DataManage.Manage.getTable<TaskData>().getData(OS_User.Mange._taskId);
+        if (OS_User.Manage._taskId <= num) {
+            chalengeValue.text = string.Format("<color=#6664B3FF>{0:D}</color>/{1:D}", OS_User.Manage._taskId, num);
+            TaskData data = DataManage.Manage.getTable<TaskData>().getData(OS_User.Manage._taskId);
             int value = 0;
             switch (data.type) {
                 case 1:
-                    value = OS_User.Mange.Task_GameNum;
+                    value = OS_User.Manage.Task_GameNum;
                     break;
                 case 2:
-                    value = OS_User.Mange.EndlessScore;
+                    value = OS_User.Manage.EndlessScore;
                     break;
                 case 3:
-                    value = OS_User.Mange._arenaLevel;
+                    value = OS_User.Manage._arenaLevel;
                     break;
                 case 4:
-                    value = OS_User.Mange.UserSkinArray.Length;
+                    value = OS_User.Manage.UserSkinArray.Length;
                     break;
                 case 5:
-                    value = OS_User.Mange.SinglePassMaxNum;
+                    value = OS_User.Manage.SinglePassMaxNum;
                     break;
                 case 6:
-                    value = OS_User.Mange.RiseAgainCount;
+                    value = OS_User.Manage.RiseAgainCount;
                     break;
                 case 7:
-                    value = OS_User.Mange.ThroughObstacles;
+                    value = OS_User.Manage.ThroughObstacles;
                     break;
             }
             taskDescribe.SetTerm(data.task);
@@ -371,16 +371,16 @@ public class OS_ClearingUI : GameWindow {
             taskValue.text = string.Format("{0:D}/{1:D}", value, data.param);
             taskBar.fillAmount = Mathf.Clamp01(value / (data.param * 1.0f));
             if (isAccomplish) {
-                OS_User.Mange.Task_GameNum = 0;
-                OS_User.Mange.SinglePassMaxNum = 0;
-                OS_User.Mange.RiseAgainCount = 0;
-                OS_User.Mange.ThroughObstacles = 0;
+                OS_User.Manage.Task_GameNum = 0;
+                OS_User.Manage.SinglePassMaxNum = 0;
+                OS_User.Manage.RiseAgainCount = 0;
+                OS_User.Manage.ThroughObstacles = 0;
                 WindowManage.Manage.addPreviousLayer(gameObjShow);
                 WindowManage.Manage.createWindow<OS_TaskAwardUI>(WindowID.OS_TaskAwardUI, (OS_TaskAwardUI taskAwardUI) => {
                     taskAwardUI.showTaskAward(data.param, data.AwardNum, data.task);
                 });
                 isgetTaskAward = true;
-                OS_User.Mange._taskId++;
+                OS_User.Manage._taskId++;
             }
             GA_Ctrl.click_Challenge(data.id.ToString(), isAccomplish);
         } else {

@@ -81,10 +81,10 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 				OS_ArenaManage.Manage.AllBuilding.localEulerAngles = Vector3.zero;
 				ballManage.reset();
 				SingleClass<OS_RotateManage>.Interface.setRotateState(true);
-				if (OS_User.Mange.isFirstLogin)
+				if (OS_User.Manage.isFirstLogin)
 				{
 					battleManage.showGuidance();
-					OS_User.Mange.isFirstLogin = false;
+					OS_User.Manage.isFirstLogin = false;
 				}
 				else
 				{
@@ -123,7 +123,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 	{
 		get
 		{
-			return OS_User.Mange._arenaLevel;
+			return OS_User.Manage._arenaLevel;
 		}
 	}
 
@@ -192,34 +192,34 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 
 	private void onLoginSuccess(string callBack)
 	{
-		OS_User.Mange.init(delegate
+		OS_User.Manage.init(delegate
 		{
 			isInitData = true;
 			NativeConnect.Connect.callReportRoleInfo(string.Empty);
 			SetLanguageStart();
-			if (string.IsNullOrEmpty(OS_User.Mange.UserLanguage))
+			if (string.IsNullOrEmpty(OS_User.Manage.UserLanguage))
 			{
 				setLanguage("CN");
 			}
 			else
 			{
-				setLanguage(OS_User.Mange.UserLanguage);
+				setLanguage(OS_User.Manage.UserLanguage);
 			}
-			if (!OS_User.Mange.isFirstLogin)
+			if (!OS_User.Manage.isFirstLogin)
 			{
 				hallManage.resetHall();
 			}
 			ballManage.init();
-			if (string.IsNullOrEmpty(OS_User.Mange.PackageTime))
+			if (string.IsNullOrEmpty(OS_User.Manage.PackageTime))
 			{
 				PackageData data = DataManage.Manage.getTable<PackageData>().getData(1);
-				OS_User.Mange.setPackageTime(data.waitTime);
+				OS_User.Manage.setPackageTime(data.waitTime);
 				GA_Ctrl.OpenGame();
 			}
-			OS_User.Mange.checkLoginDay();
+			OS_User.Manage.checkLoginDay();
 			OS_GemManage.Instance.init();
 			firstStarGame = Time.realtimeSinceStartup;
-			if (OS_User.Mange.isFirstLogin)
+			if (OS_User.Manage.isFirstLogin)
 			{
 				OS_ArenaManage.Manage.setArenaType(ArenaType.StageMode);
 				ArenaInit(null);
@@ -246,7 +246,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		ballManage.doFreeFall();
 		OS_GemManage.Instance.setGemActive(false);
 		WindowManage.Manage.clearPreviousLayer();
-		if (OS_User.Mange.GameNum == 0)
+		if (OS_User.Manage.GameNum == 0)
 		{
 			GA_Ctrl.PlayFirstHomeScreen(Time.realtimeSinceStartup - firstStarGame);
 			GA_Ctrl.EnterGame();
@@ -278,10 +278,10 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		{
 			return;
 		}
-		OS_User.Mange.ThroughObstacles++;
-		if (OS_User.Mange.SinglePassMaxNum < num)
+		OS_User.Manage.ThroughObstacles++;
+		if (OS_User.Manage.SinglePassMaxNum < num)
 		{
-			OS_User.Mange.SinglePassMaxNum = num;
+			OS_User.Manage.SinglePassMaxNum = num;
 		}
 		int num2 = num * OS_ArenaManage.Manage.fraction;
 		PlayScore += num2;					//当前游戏积分
@@ -309,10 +309,10 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		}
 		else
 		{
-			int previousScore = OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.StageMode) ? OS_User.Mange.StageMaxScore : OS_User.Mange.EndlessScore;
+			int previousScore = OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.StageMode) ? OS_User.Manage.StageMaxScore : OS_User.Manage.EndlessScore;
 
 			bool PlayScoreSmall = PlayScore < previousScore * 0.75f;			//玩家此次积分是否小于之前的75%
-			if (OS_User.Mange._gameIntervalNum >= 5 || PlayScoreSmall)			//连续死亡达到5次或此次成绩小于之前75%
+			if (OS_User.Manage._gameIntervalNum >= 5 || PlayScoreSmall)			//连续死亡达到5次或此次成绩小于之前75%
 			{
 				GA_Ctrl.Fuhuo_VideoLoaded(IsRewardVideoAdLoaded);	
 				if (IsRewardVideoAdLoaded)
@@ -336,8 +336,8 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		OS_ArenaManage.Manage.onContinue();
 		ballManage.transform.position = new Vector3(ballManage.transform.position.x, OS_ArenaManage.Manage.getContinuePoint, 0f);
 		CurrentGameState = GameState.InGame;
-		OS_User.Mange.RiseAgainCount++;
-		OS_User.Mange._gameIntervalNum = 0;
+		OS_User.Manage.RiseAgainCount++;
+		OS_User.Manage._gameIntervalNum = 0;
 		isAlreadyRiseAgain++;
 	}
 
@@ -348,39 +348,39 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 
 	private void onClearing()
 	{
-		OS_User.Mange.GameNum++;
-		OS_User.Mange.Task_GameNum++;
-		OS_User.Mange._gameIntervalNum++;
+		OS_User.Manage.GameNum++;
+		OS_User.Manage.Task_GameNum++;
+		OS_User.Manage._gameIntervalNum++;
 		bool isBreakARecord = false;
 		int gameModelNum;
 		string gameModel;
 		if (OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.StageMode))
 		{
-			if (PlayScore > OS_User.Mange.StageMaxScore)
+			if (PlayScore > OS_User.Manage.StageMaxScore)
 			{
-				OS_User.Mange.StageMaxScore = PlayScore;
+				OS_User.Manage.StageMaxScore = PlayScore;
 				isBreakARecord = true;
 			}
-			OS_User.Mange.GameNum_Level++;
+			OS_User.Manage.GameNum_Level++;
 			gameModel = "Level mode";
-			gameModelNum = OS_User.Mange.GameNum_Level;
-			GA_Ctrl.Level(OS_User.Mange._arenaLevel, false);
+			gameModelNum = OS_User.Manage.GameNum_Level;
+			GA_Ctrl.Level(OS_User.Manage._arenaLevel, false);
 		}
 		else
 		{
-			if (PlayScore > OS_User.Mange.EndlessScore)
+			if (PlayScore > OS_User.Manage.EndlessScore)
 			{
-				OS_User.Mange.EndlessScore = PlayScore;
+				OS_User.Manage.EndlessScore = PlayScore;
 				isBreakARecord = true;
-				OS_User.Mange.RefreshRecord++;
+				OS_User.Manage.RefreshRecord++;
 			}
-			OS_User.Mange.GameNum_Less++;
+			OS_User.Manage.GameNum_Less++;
 			gameModel = "Endless mode";
-			gameModelNum = OS_User.Mange.GameNum_Less;
+			gameModelNum = OS_User.Manage.GameNum_Less;
 		}
 		OS_GemManage.Instance.onGemChange(gemCount);
 		int num = Mathf.CeilToInt((Time.realtimeSinceStartup - enterArenaTime) * 0.6f);
-		if (OS_User.Mange.GameNum == 1)
+		if (OS_User.Manage.GameNum == 1)
 		{
 			GA_Ctrl.FirstGamePlayNumber(num);
 		}
@@ -392,14 +392,14 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		if (OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.EndlessMode))
 		{
 			bool isShoeTurntable = false;
-			if (OS_User.Mange.firstDieForEveryDay)
+			if (OS_User.Manage.firstDieForEveryDay)
 			{
-				OS_User.Mange.firstDieForEveryDay = false;
+				OS_User.Manage.firstDieForEveryDay = false;
 				isShoeTurntable = true;
 			}
-			else if (PlayScore > OS_User.Mange.PreviousRecord && OS_User.Mange.refreshRecordForEveryDay)
+			else if (PlayScore > OS_User.Manage.PreviousRecord && OS_User.Manage.refreshRecordForEveryDay)
 			{
-				OS_User.Mange.refreshRecordForEveryDay = false;
+				OS_User.Manage.refreshRecordForEveryDay = false;
 				isShoeTurntable = true;
 			}
 			else if (PlayScore > 1000)
@@ -422,7 +422,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 			{
 				showClearing(isBreakARecord, PlayScore, getArenaGem);
 			}
-			OS_User.Mange.PreviousRecord = PlayScore;
+			OS_User.Manage.PreviousRecord = PlayScore;
 		}
 		else
 		{
@@ -475,11 +475,11 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		CurrentGameState = GameState.Stop;
 		WindowManage.Manage.createWindow<OS_PromotedUI>(WindowID.OS_PromotedUI, delegate (OS_PromotedUI promotedUI)
 		{
-			promotedUI.showPromoted(OS_User.Mange._arenaLevel, showPromotedAward);
+			promotedUI.showPromoted(OS_User.Manage._arenaLevel, showPromotedAward);
 		});
-		GA_Ctrl.Level(OS_User.Mange._arenaLevel, true);
-		OS_User.Mange._arenaLevel++;
-		OS_ArenaManage.Manage.setArenaLeve(OS_User.Mange._arenaLevel);
+		GA_Ctrl.Level(OS_User.Manage._arenaLevel, true);
+		OS_User.Manage._arenaLevel++;
+		OS_ArenaManage.Manage.setArenaLeve(OS_User.Manage._arenaLevel);
 	}
 
 	private void showPromotedAward(int level)
@@ -492,7 +492,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		if (checkpointDropDic.ContainsKey(level))
 		{
 			ShopData data = DataManage.Manage.getTable<ShopData>().getData(checkpointDropDic[level].productid);
-			OS_User.Mange.addSkin(data.resource);
+			OS_User.Manage.addSkin(data.resource);
 			WindowManage.Manage.createWindow<OS_SkinUnlockUI>(WindowID.OS_SkinUnlockUI, delegate (OS_SkinUnlockUI skinUnlockUI)
 			{
 				skinUnlockUI.show(data.resource, checkpointDropDic[level].localization, delegate (int skinid)
@@ -550,7 +550,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 	{
 		languageManage._Language = _Language;
 		languageManage.ApplyLanguage();
-		OS_User.Mange.UserLanguage = _Language;
+		OS_User.Manage.UserLanguage = _Language;
 	}
 
 	private float firstStarGame;
@@ -625,7 +625,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 
 	public void onQuitGame(string param)
 	{
-		OS_User.Mange.saveData();
+		OS_User.Manage.saveData();
 		UnityEngine.Application.Quit();
 	}
 
@@ -635,7 +635,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		{
 			try
 			{
-				OS_User.Mange.saveData();
+				OS_User.Manage.saveData();
 			}
 			catch (Exception ex)
 			{
@@ -646,7 +646,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 
 	protected override void OnDestroy()
 	{
-		OS_User.Mange.saveData();
+		OS_User.Manage.saveData();
 		Debug.Log("游戏强制终止");
 	}
 

@@ -245,7 +245,7 @@ public class OS_GemManage : MonoBehaviour
 	{
 		get
 		{
-			return OS_User.Mange._gem;
+			return OS_User.Manage._gem;
 		}
 	}
 
@@ -276,7 +276,7 @@ public class OS_GemManage : MonoBehaviour
 	public void onGemChange(int changeValue)
 	{
 		int gemNum = PlayerGem + changeValue;
-		OS_User.Mange.changeGem(gemNum);
+		OS_User.Manage.changeGem(gemNum);
 		gemText.text = gemNum + string.Empty;
 	}
 
@@ -284,7 +284,7 @@ public class OS_GemManage : MonoBehaviour
 	{
 		int startNum = PlayerGem;
 		int num = startNum + changeValue;
-		OS_User.Mange.changeGem(num);
+		OS_User.Manage.changeGem(num);
 		StopAllCoroutines();
 		if (changeValue > 0)
 		{

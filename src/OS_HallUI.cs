@@ -75,8 +75,8 @@ public class OS_HallUI : GameWindow {
     }
 
     public void init() {
-        scoreTextAry[0].text = OS_User.Mange.StageMaxScore + string.Empty;
-        scoreTextAry[1].text = OS_User.Mange.EndlessScore + string.Empty;
+        scoreTextAry[0].text = OS_User.Manage.StageMaxScore + string.Empty;
+        scoreTextAry[1].text = OS_User.Manage.EndlessScore + string.Empty;
         plaintObj.SetActive(WindowManage.Manage.isShowPlaint);
         gameObject.SetActive(true);
     }

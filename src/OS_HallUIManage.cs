@@ -55,15 +55,15 @@ public  class OS_HallUIManage: MonoBehaviour {
         }
 
         if ( id > 0 ) {
-            OS_User.Mange._dailyBonusId++;
+            OS_User.Manage._dailyBonusId++;
             int nt = id + 1;
             nt = Mathf.Clamp( nt,1,7 );
             LoginPackData loginPackData = DataManage.Manage.getTable<LoginPackData>().getData( nt );
-            OS_User.Mange.setDailyBonusTime( loginPackData.waitTime );
+            OS_User.Manage.setDailyBonusTime( loginPackData.waitTime );
         }
 
-        signGo.SetActive( OS_User.Mange._dailyBonusId <= 7 );
-        if ( OS_User.Mange._dailyBonusId <= 7 ) {
+        signGo.SetActive( OS_User.Manage._dailyBonusId <= 7 );
+        if ( OS_User.Manage._dailyBonusId <= 7 ) {
             StopCoroutine( "upDateDailyBonusTime" );
             StartCoroutine( "upDateDailyBonusTime" );
         }
@@ -71,8 +71,8 @@ public  class OS_HallUIManage: MonoBehaviour {
 
     private System.Collections.IEnumerator upDateDailyBonusTime () {
         // On day 1 the countdown is skipped and the window opens straight away.
-        if ( !OS_User.Mange._dailyBonusId.Equals( 1 ) ) {
-            System.DateTime pauseT = System.Convert.ToDateTime( OS_User.Mange.DailyBonusTime );
+        if ( !OS_User.Manage._dailyBonusId.Equals( 1 ) ) {
+            System.DateTime pauseT = System.Convert.ToDateTime( OS_User.Manage.DailyBonusTime );
             System.DateTime resumeT = System.DateTime.Now;
             System.TimeSpan ts1 = new System.TimeSpan( pauseT.Ticks );
             System.TimeSpan ts2 = new System.TimeSpan( resumeT.Ticks );

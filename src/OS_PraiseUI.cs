@@ -32,7 +32,7 @@ public class OS_PraiseUI : GameWindow
     private void btnCallBack_No()
     {
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
-        OS_User.Mange._refusedToNumber += 1;
+        OS_User.Manage._refusedToNumber += 1;
         hide();
     }
 

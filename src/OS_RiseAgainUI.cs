@@ -55,16 +55,16 @@ public class OS_RiseAgainUI : GameWindow
     {
         if (OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.StageMode))
         {
-            maxScore.text = OS_User.Mange.StageMaxScore + string.Empty;
+            maxScore.text = OS_User.Manage.StageMaxScore + string.Empty;
             bar.fillAmount = fillAmount;
-            level.text = string.Empty + OS_User.Mange._arenaLevel;
+            level.text = string.Empty + OS_User.Manage._arenaLevel;
             completed.text = (int)(fillAmount * 100) + "%";
 
             progressbar.SetActive(true);
         }
         else
         {
-            maxScore.text = OS_User.Mange.EndlessScore + string.Empty;
+            maxScore.text = OS_User.Manage.EndlessScore + string.Empty;
             progressbar.SetActive(false);
         }
         score.text = OS_GameManage.Interface.PlayScore + string.Empty;

@@ -31,7 +31,7 @@ public class OS_RotateManage : SingleClass<OS_RotateManage> ,IDragHandler {
 
     private float speed {
         get {
-            return OS_User.Mange.Operate;
+            return OS_User.Manage.Operate;
         }
     }
 

@@ -46,7 +46,7 @@ public class OS_SetingUI : GameWindow
         bgmOn.SetActive(SoundManager.Manage.SavePlayState != 1);
         bgmOff.SetActive(SoundManager.Manage.SavePlayState == 1);
 
-        operateValue = OS_User.Mange.Operate;
+        operateValue = OS_User.Manage.Operate;
 
         tipsPanel = transform.Find("Tips").gameObject.AddComponent<TipsPanel>();
 
@@ -120,9 +120,9 @@ public class OS_SetingUI : GameWindow
     public void btnCallBack_Back()
     {
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
-        if (operateValue != OS_User.Mange.Operate)
+        if (operateValue != OS_User.Manage.Operate)
         {
-            OS_User.Mange.Operate = operateValue;
+            OS_User.Manage.Operate = operateValue;
         }
         mask.SetActive(true);
         playFinishAnimation(anim, "seting", delegate ()

@@ -55,7 +55,7 @@ public class OS_SkinUnlockUI : GameWindow
     public void btnCallBack_Back()
     {
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
-        skinIndex = OS_User.Mange._useSkin;
+        skinIndex = OS_User.Manage._useSkin;
         closeUI();
     }
 
@@ -63,7 +63,7 @@ public class OS_SkinUnlockUI : GameWindow
     {
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
         BaseManage<EventManage>.Manage.InvokeEvent(EventKey.PlayChangeSkin, skinIndex);
-        OS_User.Mange._useSkin = skinIndex;
+        OS_User.Manage._useSkin = skinIndex;
         closeUI();
     }
 

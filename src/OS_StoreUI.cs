@@ -163,7 +163,7 @@ public class OS_StoreUI : GameWindow
         }
         else
         {
-            onLockTheSkin(OS_User.Mange._useSkin);
+            onLockTheSkin(OS_User.Manage._useSkin);
         }
 
         playButtonClip = true;
@@ -205,9 +205,9 @@ public class OS_StoreUI : GameWindow
     {
         //itemData.resource 解锁的皮肤
         bool isHave = false;
-        for (int i = 0; i < OS_User.Mange.UserSkinArray.Length; i++)
+        for (int i = 0; i < OS_User.Manage.UserSkinArray.Length; i++)
         {
-            if (OS_User.Mange.UserSkinArray[i].Equals(itemData.resource))
+            if (OS_User.Manage.UserSkinArray[i].Equals(itemData.resource))
             {
                 isHave = true;
                 break;
@@ -239,7 +239,7 @@ public class OS_StoreUI : GameWindow
         }
         else
         {
-            OS_User.Mange.addSkin(itemData.resource);
+            OS_User.Manage.addSkin(itemData.resource);
             lockTheSkin(itemData.resource);
         }
     }
@@ -492,10 +492,10 @@ public class StoreItem : MonoBehaviour
                 case StoreItemState.Equip:
                     notUnlock.SetActive(false);
                     unlock.SetActive(true);
-                    if (!OS_User.Mange._useSkin.Equals(data.resource))
+                    if (!OS_User.Manage._useSkin.Equals(data.resource))
                     {
                         BaseManage<EventManage>.Manage.InvokeEvent(EventKey.PlayChangeSkin, data.resource);
-                        OS_User.Mange._useSkin = data.resource;
+                        OS_User.Manage._useSkin = data.resource;
                         GA_Ctrl.click_SkinUse(data.resource + string.Empty);
                     }
                     break;
@@ -570,7 +570,7 @@ public class StoreItem : MonoBehaviour
         _isPitchOn = data.isRandom;
 
         State = StoreItemState.NotUnlock;
-        upDateState(OS_User.Mange._useSkin);
+        upDateState(OS_User.Manage._useSkin);
 
     }
 
@@ -624,9 +624,9 @@ public class StoreItem : MonoBehaviour
         if (State.Equals(StoreItemState.NotUnlock))
         {
             bool isHave = false;
-            for (int i = 0; i < OS_User.Mange.UserSkinArray.Length; i++)
+            for (int i = 0; i < OS_User.Manage.UserSkinArray.Length; i++)
             {
-                if (OS_User.Mange.UserSkinArray[i].Equals(data.resource))
+                if (OS_User.Manage.UserSkinArray[i].Equals(data.resource))
                 {
                     isHave = true;
                     break;

@@ -22,7 +22,7 @@ public class OS_User {
     /// <summary>
     /// Created on first access and shared by every caller.
     /// </summary>
-    public static OS_User Mange { 
+    public static OS_User Manage { 
         get { 
             if (_manage == null) {
                 _manage = new OS_User();

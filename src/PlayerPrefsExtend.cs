@@ -26,7 +26,7 @@ public class PlayerPrefsExtend
     public void GetValue<T>(Action<Dictionary<string, string>> callBack) where T : new()
     {
         Dictionary<string, string> dic = new Dictionary<string, string>();
-        string allData = PlayerPrefs.GetString(OS_User.Mange.allData, string.Empty);
+        string allData = PlayerPrefs.GetString(OS_User.Manage.allData, string.Empty);
 
         if (!string.IsNullOrEmpty(allData))
         {
@@ -57,6 +57,6 @@ public class PlayerPrefsExtend
         string allData = sbu.ToString();
         
         if(!string.IsNullOrEmpty(allData))
-            PlayerPrefs.SetString(OS_User.Mange.allData, allData);
+            PlayerPrefs.SetString(OS_User.Manage.allData, allData);
 	}
 }

@@ -133,9 +133,9 @@ public class WindowManage
 				{
 					bool isExists = false;
 					int skinID = ShopSortAry[i][j];
-					for(int k = 0;k < OS_User.Mange.UserSkinArray.Length;k++)
+					for(int k = 0;k < OS_User.Manage.UserSkinArray.Length;k++)
 					{
-						if(OS_User.Mange.UserSkinArray[k].
+						if(OS_User.Manage.UserSkinArray[k].
 						   Equals(skinID))
 						{
 							isExists = true;

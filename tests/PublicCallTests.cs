@@ -188,7 +188,7 @@ public static class PublicCalls
 		Click(Lang + "Really/OK");
 		Assert.False(Shown(Lang.TrimEnd('/')));
 		Assert.Equal(pick, LocalizationManager.CurrentLanguage);
-		Assert.Equal(pick, OS_User.Mange.UserLanguage);
+		Assert.Equal(pick, OS_User.Manage.UserLanguage);
 		Assert.Equal(pick == "EN" ? "Play 1 game" : "完成1局游戏", Text(Describe));
 		Assert.Equal(Text(Describe), Text("OS_ClearingUI(Clone)/Content/Percentage/Task/describe"));
 		// reopened, only the new language is ticked, and a tap on the old one asks again
@@ -202,14 +202,14 @@ public static class PublicCalls
 
 	public static void Praise()
 	{
-		int refused = OS_User.Mange._refusedToNumber, called = 0;
+		int refused = OS_User.Manage._refusedToNumber, called = 0;
 		OS_PraiseUI praise = Window<OS_PraiseUI>(WindowID.OS_PraiseUI);
 		praise.showPraise(() => called++);
 		Assert.DoesNotContain("[URL]", Click("OS_PraiseUI(Clone)/Bg/NoBtn"));
-		Assert.Equal((refused + 1, 1, false, false), (OS_User.Mange._refusedToNumber, called, AdMgr.Instance.isYes, Shown("OS_PraiseUI(Clone)")));
+		Assert.Equal((refused + 1, 1, false, false), (OS_User.Manage._refusedToNumber, called, AdMgr.Instance.isYes, Shown("OS_PraiseUI(Clone)")));
 		praise.showPraise(() => called++);
 		Assert.Contains("[URL] https://play.google.com/store/apps/details?id=com.helixrush", Click("OS_PraiseUI(Clone)/Bg/YesBtn"));
-		Assert.Equal((refused + 1, 2, true, false), (OS_User.Mange._refusedToNumber, called, AdMgr.Instance.isYes, Shown("OS_PraiseUI(Clone)")));
+		Assert.Equal((refused + 1, 2, true, false), (OS_User.Manage._refusedToNumber, called, AdMgr.Instance.isYes, Shown("OS_PraiseUI(Clone)")));
 	}
 
 	const string Gift = "OS_OnlineGift(Clone)/", Gems = "MainCanvas/OS_GemManage(Clone)/Gem/Text";
