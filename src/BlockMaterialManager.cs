@@ -180,7 +180,7 @@ public class BlockMaterialManager
     /// 获取底部灰色
     /// </summary>
     /// <returns></returns>
-    public Color getBottombSkin_c(bool bMainSeries)
+    public Color getBottomSkin_c(bool bMainSeries)
     {
         // Returns the Security defaults, the same values getDefaultSkin_c gives for Security.
         return bMainSeries ? defaultBottonColor : defaultBottonColor_2;

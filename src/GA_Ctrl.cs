@@ -173,7 +173,7 @@ public class GA_Ctrl
     {
 		Connect.postEvent("SettlementScreen", "Click", "GoHomeClick");
     }
-    public static void JieSuan_RestarClick()
+    public static void JieSuan_RestartClick()
     {
 		Connect.postEvent("SettlementScreen", "Click", "RestarClick");
     }

@@ -9,7 +9,7 @@ public class GameDevData
     public const int maxNumLife = 5;
 
     public const int SkillUnlockConditions = 10;
-    public const int SkillUnlockConditions_Furture = 10;
+    public const int SkillUnlockConditions_Future = 10;
     public const int UnLockSkills_stageA = 5;
 
     public static int getSkillUnlockCount(ItemClass item)

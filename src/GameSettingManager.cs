@@ -25,12 +25,12 @@ public class GameSettingManager
     #endregion
 
     #region 皮肤新手引导
-    public void setFirstSetSeailsEnd()
+    public void setFirstSetSkinEnd()
     {
         PlayerPrefs.SetInt(cStr.setFirstSkin, 1);
     }
 
-    public bool isFirstSetSeailsEnd()
+    public bool isFirstSetSkinEnd()
     {
         return PlayerPrefs.GetInt(cStr.setFirstSkin, 0) == 1;
     }

@@ -11,7 +11,7 @@ public class GameWindow : MonoBehaviour
         }
     }
 
-	public void colse()
+	public void close()
 	{
 		gameObject.SetActive (false);
 	}

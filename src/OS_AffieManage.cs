@@ -116,9 +116,9 @@ public class OS_AffieManage : SingleClass<OS_AffieManage>
     {
         for (int i = 0; i < _affieSurvival.Count; i++)
         {
-            Affie oienObj = _affieSurvival[i];
-            oienObj.gameObject.SetActive(false);
-            affieCemetery.Enqueue(oienObj);
+            Affie affie = _affieSurvival[i];
+            affie.gameObject.SetActive(false);
+            affieCemetery.Enqueue(affie);
         }
         _affieSurvival.Clear();
     }

@@ -27,7 +27,7 @@ public class OS_ArenaManage {
     }
 
     public Dictionary<int, OS_Building> surviveBuildingDic;
-    private int lastArenaLeve;
+    private int lastArenaLevel;
     private int _fraction;
 
     public int fraction {
@@ -59,7 +59,7 @@ public class OS_ArenaManage {
         }
     }
 
-    private int ChangeTypeMaxLeve;
+    private int ChangeTypeMaxLevel;
 
     private Dictionary<int, CheckPointData> checkPointDic;
     public int ToPoint { get { return checkPointDic.Count; } }
@@ -93,10 +93,10 @@ public class OS_ArenaManage {
             _currentArenaType = value;
             switch (value) {
                 case ArenaType.EndlessMode:
-                    setArenaLeve (DataManage.Manage.getTable<ArenaLayoutData> ().table.Count);
+                    setArenaLevel (DataManage.Manage.getTable<ArenaLayoutData> ().table.Count);
                     break;
                 case ArenaType.StageMode:
-                    setArenaLeve (OS_User.Manage._arenaLevel);
+                    setArenaLevel (OS_User.Manage._arenaLevel);
                     break;
             }
         }
@@ -117,21 +117,21 @@ public class OS_ArenaManage {
 
     }
 
-    public void setArenaLeve (int arenaTempId) {
+    public void setArenaLevel (int arenaTempId) {
         if (CurrentArenaType.Equals (ArenaType.StageMode)) {
             arenaTempId = Mathf.Clamp (arenaTempId, 1, DataManage.Manage.getTable<ArenaLayoutData> ().table.Count - 1);
         }
-        if (lastArenaLeve != arenaTempId) {
-            lastArenaLeve = arenaTempId;
-            ArenaLayoutData arenLayoutData = DataManage.Manage.getTable<ArenaLayoutData> ().getData (lastArenaLeve);
+        if (lastArenaLevel != arenaTempId) {
+            lastArenaLevel = arenaTempId;
+            ArenaLayoutData arenaLayoutData = DataManage.Manage.getTable<ArenaLayoutData> ().getData (lastArenaLevel);
             if (CurrentArenaType.Equals (ArenaType.StageMode))
                 fraction = OS_User.Manage._arenaLevel;
             else
-                fraction = arenLayoutData.fraction;
+                fraction = arenaLayoutData.fraction;
 
             checkPointDic.Clear();
-            for (int i = 0; i < arenLayoutData.parameterArray.Length; i++) {
-                CheckPointData data = DataManage.Manage.getTable<CheckPointData> ().getData (arenLayoutData.parameterArray[i]);
+            for (int i = 0; i < arenaLayoutData.parameterArray.Length; i++) {
+                CheckPointData data = DataManage.Manage.getTable<CheckPointData> ().getData (arenaLayoutData.parameterArray[i]);
                 saveArenaData (data);
             }
         }
@@ -146,13 +146,13 @@ public class OS_ArenaManage {
     }
 
     private void setArenaColor () {
-        int id = lastArenaLeve;
+        int id = lastArenaLevel;
         if (CurrentArenaType.Equals (ArenaType.EndlessMode)) {
             id = UnityEngine.Random.Range (1, DataManage.Manage.getTable<ArenaLayoutData> ().table.Count);
         }
-        ArenaLayoutData arenLayoutData = DataManage.Manage.getTable<ArenaLayoutData> ().getData (id);
+        ArenaLayoutData arenaLayoutData = DataManage.Manage.getTable<ArenaLayoutData> ().getData (id);
         ItemData itemData = DataManage.Manage.getTable<ItemData> ().getData(OS_User.Manage._useSkin-3000);
-        BaseManage<OS_TerraceMaterialManage>.Manage.setMatericalColor (arenLayoutData.obstacleColor, arenLayoutData.obstacleHDR, arenLayoutData.securityHDR, itemData.color);
+        BaseManage<OS_TerraceMaterialManage>.Manage.setMaterialColor (arenaLayoutData.obstacleColor, arenaLayoutData.obstacleHDR, arenaLayoutData.securityHDR, itemData.color);
     }
 
     private void createCheckPoint (object obj) {
@@ -175,7 +175,7 @@ public class OS_ArenaManage {
         _building.transform.SetParent (AllBuilding, false);
         _building.initBuilding (checkPointDic[checkPointDicKey], tier, isPointTier);
 
-        if (tier <= ChangeTypeMaxLeve) {
+        if (tier <= ChangeTypeMaxLevel) {
             _building.changeType ();
         }
         surviveBuildingDic.Add (tier, _building);
@@ -222,8 +222,8 @@ public class OS_ArenaManage {
 
     public void changeBuildingType (object obj) {
         int changeTypeMaxLeve = (int) obj;
-        this.ChangeTypeMaxLeve = CurrentTier + 1 + changeTypeMaxLeve;
-        for (int i = CurrentTier + 2; i <= ChangeTypeMaxLeve; i++) {
+        this.ChangeTypeMaxLevel = CurrentTier + 1 + changeTypeMaxLeve;
+        for (int i = CurrentTier + 2; i <= ChangeTypeMaxLevel; i++) {
             if (surviveBuildingDic.ContainsKey (i)) {
                 surviveBuildingDic[i].changeType ();
             } else

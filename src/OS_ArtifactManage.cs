@@ -48,8 +48,8 @@ public class OS_ArtifactManage
             // on the level, so the loop makes at most one setActive(true) call. With a count of
             // 10, stage 25 gives 2 and activates a skill below the top level; stage 9 gives 0 and
             // does nothing.
-            int conunt = GameDevData.getSkillUnlockCount(mItem);
-            int int_stage = stage / conunt;
+            int unlockCount = GameDevData.getSkillUnlockCount(mItem);
+            int int_stage = stage / unlockCount;
             for (int i = 1; i <= int_stage; i++)
             {
                 if (!itemData.hasOpen())
@@ -201,7 +201,7 @@ public partial class OS_ArtifactData
         {
             return cs_scenes_2.level + 1;
         }
-        if (mItem == ItemClass.InGemSkins && iStage >= GameDevData.SkillUnlockConditions_Furture
+        if (mItem == ItemClass.InGemSkins && iStage >= GameDevData.SkillUnlockConditions_Future
             && cs_scenes_3.level < norData.Length - 1
             && !isOver_skillB(cs_scenes_2, cs_scenes_3, iStage)
              )
@@ -221,8 +221,8 @@ public partial class OS_ArtifactData
     bool isOver_skillB(OS_ArtifactDATA_CS cs_2, OS_ArtifactDATA_CS cs_f, int iStage)
     {
         // Holds the second skill back while it trails the first, but only at the stage equal to
-        // its level times SkillUnlockConditions_Furture plus UnLockSkills_stageA.
-        return (cs_2.level > cs_f.level) && (iStage == cs_f.level * GameDevData.SkillUnlockConditions_Furture + GameDevData.UnLockSkills_stageA);
+        // its level times SkillUnlockConditions_Future plus UnLockSkills_stageA.
+        return (cs_2.level > cs_f.level) && (iStage == cs_f.level * GameDevData.SkillUnlockConditions_Future + GameDevData.UnLockSkills_stageA);
     }
     #endregion 接口
 }

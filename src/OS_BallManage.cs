@@ -101,7 +101,7 @@ public class OS_BallManage : MonoBehaviour {
     /// Set on a bounce and cleared only when the ball leaves that same terrace, so the
     /// still-overlapping trigger cannot bounce it twice.
     /// </summary>
-    private bool isJumpIng;
+    private bool isJumping;
     private OS_Terrace colliderTerrace;
 
     private OS_Building currentBuilding;
@@ -217,7 +217,7 @@ public class OS_BallManage : MonoBehaviour {
     /// </summary>
     public void reset() {
         consecutive = 0;
-        isJumpIng = false;
+        isJumping = false;
         colliderTerrace = null;
         CurrentBallState = BallState.Normalcy;
     }
@@ -230,7 +230,7 @@ public class OS_BallManage : MonoBehaviour {
 
         if (CurrentBallState.Equals(BallState.Normalcy) || CurrentBallState.Equals(BallState.InvincibleState)) {
 
-            if (isJumpIng) return;
+            if (isJumping) return;
 
             // The building is recorded on every contact; doDie later reports it with PlayDie.
             currentBuilding = collider.GetComponentInParent<OS_Building>();
@@ -288,7 +288,7 @@ public class OS_BallManage : MonoBehaviour {
     /// animation and ends the streak.
     /// </summary>
     private void onColliderTerrace(OS_Terrace terrace) {
-        isJumpIng = true;
+        isJumping = true;
         colliderTerrace = terrace;
         showImpactEffect(transform.position);
 
@@ -304,7 +304,7 @@ public class OS_BallManage : MonoBehaviour {
                 OS_Terrace terrace = collider.GetComponentInParent<OS_Terrace>();
                 // Only leaving the terrace that caused the bounce re-arms contacts.
                 if (terrace.Equals(colliderTerrace)) {
-                    isJumpIng = false;
+                    isJumping = false;
                 }
             }
         }
@@ -323,7 +323,7 @@ public class OS_BallManage : MonoBehaviour {
 
 	private void showImpactEffect(Vector3 vec) {
         ball.playBottomAnim();
-        BaseManage<OS_ImpactEffectManage>.Manage.payEffect(1, vec);
+        BaseManage<OS_ImpactEffectManage>.Manage.playEffect(1, vec);
     }
 
 	/// <summary>

@@ -34,13 +34,13 @@ public class OS_BattleUIManage : MonoBehaviour {
         BaseManage<EventManage>.Manage.AddEventListener(EventKey.PlayEnergyChange, upDateEnergy);
         BaseManage<EventManage>.Manage.AddEventListener(EventKey.ThroughCheckPoint, upDateProgress);
 
-        if (BaseManage<FullScreenAdaptation>.Manage.isFullScreen) onFullScreenAdapatation();
+        if (BaseManage<FullScreenAdaptation>.Manage.isFullScreen) onFullScreenAdaptation();
     }
 
     /// <summary>
     /// In full-screen layouts the content panel moves down 50 units.
     /// </summary>
-    private void onFullScreenAdapatation() {
+    private void onFullScreenAdaptation() {
         Vector2 v2 = content.anchoredPosition;
         v2.y -= 50;
         content.anchoredPosition = v2;

@@ -153,7 +153,7 @@ public class OS_CameraManage : MonoBehaviour {
     /// 14, so later advances cycle through the final seven colours.
     /// </summary>
     private void changeBackgroundColor(int index, bool doAction) {
-        if (isChangeing) return;
+        if (isChanging) return;
         if (index < 0) { // 如果为负数直接找下一张
             currentIndex++;
             if (currentIndex >= BackgroundColorArr.Length) currentIndex = 14;
@@ -165,19 +165,19 @@ public class OS_CameraManage : MonoBehaviour {
         else setBackgroundColor(c);
     }
 
-    private bool isChangeing;
+    private bool isChanging;
     /// <summary>
     /// Lerps from the current colour each frame by the growing time, so most of the change happens
     /// early. It lands exactly on the target once time reaches 1.
     /// </summary>
     private IEnumerator doBackgroundColor(Color bgc) {
-        isChangeing = true;
+        isChanging = true;
         float time = 0;
-        while (isChangeing) {
+        while (isChanging) {
             time += Time.deltaTime;
             Color lerpedColor = Color.Lerp(_camera.backgroundColor, bgc, time);
             setBackgroundColor(lerpedColor);
-            if (time >= 1) isChangeing = false;
+            if (time >= 1) isChanging = false;
             else yield return new WaitForEndOfFrame();
         }
     }

@@ -20,7 +20,7 @@ public class OS_ClearingUI : GameWindow {
     private Text packageTime;
 
     #region 任务相关
-    private Text chalengeValue;
+    private Text challengeValue;
 
     private GameObject task;
 
@@ -53,19 +53,19 @@ public class OS_ClearingUI : GameWindow {
 
     private GameObject hint;
 
-    private bool isgetTaskAward = false;
+    private bool isGetTaskAward = false;
 
     private int packageAward;
 
-    private Vector2 _gemDorpVec;
+    private Vector2 _gemDropVec;
 
-    private Vector2 gemDorpVec {
+    private Vector2 gemDropVec {
         get {
-            if (_gemDorpVec == Vector2.zero) {
+            if (_gemDropVec == Vector2.zero) {
                 RectTransform rect = giftObj.transform as RectTransform;
-                _gemDorpVec = rect.localPosition + rect.anchoredPosition3D + new Vector3(-20, -103);
+                _gemDropVec = rect.localPosition + rect.anchoredPosition3D + new Vector3(-20, -103);
             }
-            return _gemDorpVec;
+            return _gemDropVec;
         }
     }
 
@@ -84,7 +84,7 @@ public class OS_ClearingUI : GameWindow {
         packageTime = transform.Find("Content/OnlinePackage/Text").GetComponent<Text>();
         #region 任务部分
         task = transform.Find("Content/Percentage/Task").gameObject;
-        chalengeValue = task.transform.Find("Chalenge/Value").GetComponent<Text>();
+        challengeValue = task.transform.Find("Chalenge/Value").GetComponent<Text>();
         taskBar = task.transform.Find("Image").GetComponent<Image>();
         taskValue = task.transform.Find("Text").GetComponent<Text>();
         taskDescribe = task.transform.Find("describe").GetComponent<Localize>();
@@ -115,7 +115,7 @@ public class OS_ClearingUI : GameWindow {
 
         #region 按钮事件添加
         Button re = transform.Find("Content/Btns/Restart").GetComponent<Button>();
-        re.onClick.AddListener(btnCallBack_restar);
+        re.onClick.AddListener(btnCallBack_restart);
 
         Button noAds = noAdsObj.GetComponent<Button>();
         noAds.onClick.AddListener(btnCallBack_notAds);
@@ -145,7 +145,7 @@ public class OS_ClearingUI : GameWindow {
         } else {
             bestScore.text = OS_User.Manage.EndlessScore + string.Empty;
         }
-        isgetTaskAward = false;
+        isGetTaskAward = false;
         gameObjShow();
         bool isAccomplish = false;
         upDateTask(ref isAccomplish);
@@ -226,19 +226,19 @@ public class OS_ClearingUI : GameWindow {
 
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
         if (SingleClass<OS_GameManage>.Interface.IsRewardVideoAdLoaded) {
-            AdMgr.Instance.ShowRewardVideoAd(onResulit_GetPackage);
+            AdMgr.Instance.ShowRewardVideoAd(onResult_GetPackage);
         }
     }
 
-    private void onResulit_GetPackage(string resulit) {
-        if (resulit.Equals("True")) {
+    private void onResult_GetPackage(string result) {
+        if (result.Equals("True")) {
             GA_Ctrl.RewardCount("GiftVideoWatch");
             onlineGiftImage.raycastTarget = false;
             giftGo.SetActive(false);
 
             BaseManage<EventManage>.Manage.InvokeEvent(EventKey.UpDatePackage, OS_User.Manage._packageId);
 
-            OS_GemManage.Instance.onGemChange(packageAward, gemDorpVec);
+            OS_GemManage.Instance.onGemChange(packageAward, gemDropVec);
         }
     }
 
@@ -253,12 +253,12 @@ public class OS_ClearingUI : GameWindow {
     }
 
     /** 再来一局 */
-    public void btnCallBack_restar() {
+    public void btnCallBack_restart() {
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
         gotoUI(() => {
             BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameEnterArena, null);
         }, false);
-        GA_Ctrl.JieSuan_RestarClick();
+        GA_Ctrl.JieSuan_RestartClick();
     }
 
     /** 换皮肤 */
@@ -311,13 +311,13 @@ public class OS_ClearingUI : GameWindow {
     }
 
     /** 关闭到指定,界面 */
-    private void gotoUI(System.Action actionCallBak, bool isReturn = true) {
+    private void gotoUI(System.Action actionCallBack, bool isReturn = true) {
         mask.SetActive(true);
         if (isReturn) {
             WindowManage.Manage.addPreviousLayer(gameObjShow);
         }
         playFinishAnimation(anim, "Clearing", () => {
-            actionCallBak();
+            actionCallBack();
             gameObject.SetActive(false);
         }, -1f);
     }
@@ -338,7 +338,7 @@ public class OS_ClearingUI : GameWindow {
     private void upDateTask(ref bool isAccomplish) {
         int num = DataManage.Manage.getTable<TaskData>().table.Count;
         if (OS_User.Manage._taskId <= num) {
-            chalengeValue.text = string.Format("<color=#6664B3FF>{0:D}</color>/{1:D}", OS_User.Manage._taskId, num);
+            challengeValue.text = string.Format("<color=#6664B3FF>{0:D}</color>/{1:D}", OS_User.Manage._taskId, num);
             TaskData data = DataManage.Manage.getTable<TaskData>().getData(OS_User.Manage._taskId);
             int value = 0;
             switch (data.type) {
@@ -365,7 +365,7 @@ public class OS_ClearingUI : GameWindow {
                     break;
             }
             taskDescribe.SetTerm(data.task);
-            value = isgetTaskAward ? 0 : value;
+            value = isGetTaskAward ? 0 : value;
             isAccomplish = value >= data.param;
             value = isAccomplish ? data.param : value;
             taskValue.text = string.Format("{0:D}/{1:D}", value, data.param);
@@ -379,7 +379,7 @@ public class OS_ClearingUI : GameWindow {
                 WindowManage.Manage.createWindow<OS_TaskAwardUI>(WindowID.OS_TaskAwardUI, (OS_TaskAwardUI taskAwardUI) => {
                     taskAwardUI.showTaskAward(data.param, data.AwardNum, data.task);
                 });
-                isgetTaskAward = true;
+                isGetTaskAward = true;
                 OS_User.Manage._taskId++;
             }
             GA_Ctrl.click_Challenge(data.id.ToString(), isAccomplish);

@@ -7,7 +7,7 @@ public class OS_DailyBonusUI : GameWindow {
 
     private GameObject backGo;
 
-    private DailyBonusItem[] bonuArray;
+    private DailyBonusItem[] bonusArray;
 
     private bool _isCanGetGift = false;
 
@@ -22,13 +22,13 @@ public class OS_DailyBonusUI : GameWindow {
 
     public override void init() {
         Transform item = transform.Find("Centre/Content");
-        bonuArray = new DailyBonusItem[item.childCount];
+        bonusArray = new DailyBonusItem[item.childCount];
         for (int i = 0; i < item.childCount; i++) {
             DailyBonusItem createItem = item.GetChild(i).gameObject.AddComponent<DailyBonusItem>();
             LoginPackData data = DataManage.Manage.getTable<LoginPackData>().getData(i + 1);
             createItem.init(data, getGift);
 
-            bonuArray[i] = createItem;
+            bonusArray[i] = createItem;
         }
 
         remainingTime = transform.Find("Centre/RemainingTime/Text (1)/Text").GetComponent<Text>();
@@ -37,7 +37,7 @@ public class OS_DailyBonusUI : GameWindow {
         Button back = backGo.GetComponent<Button>();
         back.onClick.AddListener(btnCallBack_Close);
 
-        BaseManage<EventManage>.Manage.AddEventListener(EventKey.UpDateDailyBonusTime, upDataTime);
+        BaseManage<EventManage>.Manage.AddEventListener(EventKey.UpDateDailyBonusTime, upDateTime);
     }
 
     public void show(bool isShowBack) {
@@ -46,20 +46,20 @@ public class OS_DailyBonusUI : GameWindow {
         gameObject.SetActive(true);
     }
 
-    private void upDataTime(object obj) {
+    private void upDateTime(object obj) {
         int seconds = (int)obj;
         System.TimeSpan t = new System.TimeSpan(0, 0, seconds);
         remainingTime.text = t.ToString();
     }
 
     public void canGetGift(){
-        upDataTime(0);
+        upDateTime(0);
         isCanGetGift = true;
     }
 
     private void changeGiftState() {
-        for (int i = 0; i < bonuArray.Length; i++) {
-            bonuArray[i].updateState(isCanGetGift);
+        for (int i = 0; i < bonusArray.Length; i++) {
+            bonusArray[i].updateState(isCanGetGift);
         }
     }
 

@@ -218,7 +218,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 			}
 			OS_User.Manage.checkLoginDay();
 			OS_GemManage.Instance.init();
-			firstStarGame = Time.realtimeSinceStartup;
+			firstStartGame = Time.realtimeSinceStartup;
 			if (OS_User.Manage.isFirstLogin)
 			{
 				OS_ArenaManage.Manage.setArenaType(ArenaType.StageMode);
@@ -248,7 +248,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		WindowManage.Manage.clearPreviousLayer();
 		if (OS_User.Manage.GameNum == 0)
 		{
-			GA_Ctrl.PlayFirstHomeScreen(Time.realtimeSinceStartup - firstStarGame);
+			GA_Ctrl.PlayFirstHomeScreen(Time.realtimeSinceStartup - firstStartGame);
 			GA_Ctrl.EnterGame();
 		}
 	}
@@ -391,22 +391,22 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		int getArenaGem = gemCount;
 		if (OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.EndlessMode))
 		{
-			bool isShoeTurntable = false;
+			bool isShowTurntable = false;
 			if (OS_User.Manage.firstDieForEveryDay)
 			{
 				OS_User.Manage.firstDieForEveryDay = false;
-				isShoeTurntable = true;
+				isShowTurntable = true;
 			}
 			else if (PlayScore > OS_User.Manage.PreviousRecord && OS_User.Manage.refreshRecordForEveryDay)
 			{
 				OS_User.Manage.refreshRecordForEveryDay = false;
-				isShoeTurntable = true;
+				isShowTurntable = true;
 			}
 			else if (PlayScore > 1000)
 			{
-				isShoeTurntable = true;
+				isShowTurntable = true;
 			}
-			if (isShoeTurntable)
+			if (isShowTurntable)
 			{
 				int score = PlayScore;
 				WindowManage.Manage.createWindow<OS_Turntable>(WindowID.OS_Turntable, delegate (OS_Turntable turntable)
@@ -479,7 +479,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		});
 		GA_Ctrl.Level(OS_User.Manage._arenaLevel, true);
 		OS_User.Manage._arenaLevel++;
-		OS_ArenaManage.Manage.setArenaLeve(OS_User.Manage._arenaLevel);
+		OS_ArenaManage.Manage.setArenaLevel(OS_User.Manage._arenaLevel);
 	}
 
 	private void showPromotedAward(int level)
@@ -553,7 +553,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		OS_User.Manage.UserLanguage = _Language;
 	}
 
-	private float firstStarGame;
+	private float firstStartGame;
 
 	public void SetLanguageStart()
 	{

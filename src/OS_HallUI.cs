@@ -149,14 +149,14 @@ public class OS_HallUI : GameWindow {
     }
 
     /** 关闭到指定,界面 */
-    private void gotoUI(System.Action actionCallBak) {
+    private void gotoUI(System.Action actionCallBack) {
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
         mask.SetActive(true);
 
         WindowManage.Manage.addPreviousLayer(returnCallBack);
 
         playFinishAnimation(anim, "HallAnimation", () => {
-            actionCallBak();
+            actionCallBack();
         }, -1f);
     }
     #endregion

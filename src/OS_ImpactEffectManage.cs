@@ -16,7 +16,7 @@ public class OS_ImpactEffectManage : BaseManage<OS_ImpactEffectManage> {
         effectDic = new Dictionary<int , GameObject>();
     }
 
-    public void payEffect ( int effectId , Vector3 position ) {
+    public void playEffect ( int effectId , Vector3 position ) {
         if ( !effectDic.ContainsKey( effectId ) ) {
             GameObject go = Resources.Load<GameObject>( string.Format( "ImpactEffect/OS_Effect_{0:D}" , effectId ) );
             go = Object.Instantiate( go );

@@ -44,13 +44,13 @@ public class OS_OnlineGift : GameWindow
     public void btnCallBack_OneMore()
     {
         GA_Ctrl.click_Gift(true);
-        AdMgr.Instance.ShowRewardVideoAd(onResulit_OneMore);
+        AdMgr.Instance.ShowRewardVideoAd(onResult_OneMore);
         this.gameObject.SetActive(false);
     }
 
-    private void onResulit_OneMore(string resulit)
+    private void onResult_OneMore(string result)
     {
-        if (resulit.Equals("True"))
+        if (result.Equals("True"))
         {
             OS_GemManage.Instance.onGemChange(awardNum, Vector2.zero);
         }

@@ -17,7 +17,7 @@ public class OS_RiseAgainUI : GameWindow
     private Text completed;
     private RectTransform content;
 
-    private bool isWatchIng;
+    private bool isWatching;
 
     public OS_RiseAgainUI() { }
 
@@ -35,7 +35,7 @@ public class OS_RiseAgainUI : GameWindow
 
         if (FullScreenAdaptation.Manage.isFullScreen)
         {
-            onFullScreenAdapatation();
+            onFullScreenAdaptation();
         }
 
         Button btnContinue = transform.Find("Continue").GetComponent<Button>();
@@ -44,7 +44,7 @@ public class OS_RiseAgainUI : GameWindow
         btnBack.onClick.AddListener(btnCallBack_Back);
     }
 
-    private void onFullScreenAdapatation()
+    private void onFullScreenAdaptation()
     {
         var anchoredPosition = content.anchoredPosition;
         anchoredPosition.y -= 50;
@@ -75,16 +75,16 @@ public class OS_RiseAgainUI : GameWindow
     public void btnCallBack_Continue()
     {
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
-        isWatchIng = true;
+        isWatching = true;
         GA_Ctrl.Fuhuo_VideoWatchClick();
-        AdMgr.Instance.ShowRewardVideoAd(onResulit_Again);
+        AdMgr.Instance.ShowRewardVideoAd(onResult_Again);
     }
     IEnumerator toDecrease()
     {
-        isWatchIng = false;
+        isWatching = false;
         biosphere.fillAmount = 1;
         float startTime = 0f;
-        while (biosphere.fillAmount > 0 && !isWatchIng)
+        while (biosphere.fillAmount > 0 && !isWatching)
         {
             if (Time.realtimeSinceStartup - startTime > 1)
             {
@@ -96,7 +96,7 @@ public class OS_RiseAgainUI : GameWindow
             yield return new WaitForEndOfFrame();
         }
 
-        if (!isWatchIng)
+        if (!isWatching)
         {
             btnCallBack_Back();
         }
@@ -109,11 +109,11 @@ public class OS_RiseAgainUI : GameWindow
         closeWindow();
     }
 
-    private void onResulit_Again(string resulit)
+    private void onResult_Again(string result)
     {
         if (this.gameObject.activeSelf)
         {
-            if (resulit.Equals("True"))
+            if (result.Equals("True"))
             {
                 GA_Ctrl.RewardCount("ReviveVideoWatch");
                 BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameContinue, null);

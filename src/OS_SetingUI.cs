@@ -66,7 +66,7 @@ public class OS_SetingUI : GameWindow
 
         if (FullScreenAdaptation.Manage.isFullScreen)
         {
-            onFullScreenAdapatation();
+            onFullScreenAdaptation();
         }
 
         Button btnBack = transform.Find("BackBtn").GetComponent<Button>();
@@ -89,7 +89,7 @@ public class OS_SetingUI : GameWindow
         btnRecover.onClick.AddListener(btnCallBack_recover);
     }
 
-    private void onFullScreenAdapatation()
+    private void onFullScreenAdaptation()
     {
         var anchoredPosition = titleRtm.anchoredPosition;
         anchoredPosition.y -= 15;

@@ -51,7 +51,7 @@ public class OS_StoreUI : GameWindow
     private bool _isRandomIng;
     private int _pagingIndex;
 
-    private void onFullScreenAdapatation()
+    private void onFullScreenAdaptation()
     {
         Vector2 anchoredPosition = titleRtm.anchoredPosition;
         anchoredPosition.y = anchoredPosition.y-15;
@@ -158,7 +158,7 @@ public class OS_StoreUI : GameWindow
 
             if (BaseManage<FullScreenAdaptation>.Manage.isFullScreen)
             {
-                onFullScreenAdapatation();
+                onFullScreenAdaptation();
             }
         }
         else
@@ -277,11 +277,11 @@ public class OS_StoreUI : GameWindow
         anim.Play("failedAnimation");
     }
 
-    private void onLockTheSkin(int skindId)
+    private void onLockTheSkin(int skinId)
     {
         for (int i = 0; i < storePagingAry.Length; i++)
         {
-            storePagingAry[i].upDateItemState(skindId);
+            storePagingAry[i].upDateItemState(skinId);
         }
     }
 
@@ -304,7 +304,7 @@ public class OS_StoreUI : GameWindow
     {
         if (SingleClass<OS_GameManage>.Interface.IsRewardVideoAdLoaded)
         {
-            AdMgr.Instance.ShowRewardVideoAd(watchMoveResulit);
+            AdMgr.Instance.ShowRewardVideoAd(watchMoveResult);
         }
         else
         {
@@ -312,9 +312,9 @@ public class OS_StoreUI : GameWindow
         }
     }
 
-    private void watchMoveResulit(string resulit)
+    private void watchMoveResult(string result)
     {
-        if (resulit.Equals("True"))
+        if (result.Equals("True"))
         {
             GA_Ctrl.RewardCount("SkinVideoWatch");
             OS_GemManage.Instance.onGemChange(50, new Vector2(108, 365));
@@ -380,11 +380,11 @@ public class StorePaging : MonoBehaviour
         }
     }
 
-    public void upDateItemState(int skindId)
+    public void upDateItemState(int skinId)
     {
         for (int i = 0; i < itemArray.Length; i++)
         {
-            itemArray[i].upDateState(skindId);
+            itemArray[i].upDateState(skinId);
             itemArray[i].setLabel();
         }
     }
@@ -687,7 +687,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     private List<float> posList = new List<float>();  //求出每页的首位适配坐标
 
     private bool stopMove = true;
-    private float smooting = 1f; //滑动速度
+    private float smoothing = 1f; //滑动速度
 
     private float startTime;
 
@@ -696,7 +696,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     private GameObject leftGo;
     private GameObject rightGo;
     private bool _btnShow;
-    private float targethorizontal;
+    private float targetHorizontal;
     private bool _isDrag;
     private int _currentPageIndex;
     private float mouseDownX;
@@ -831,7 +831,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         }
 
         SetPageIndex(tempIndex);
-        targethorizontal = posList[tempIndex];
+        targetHorizontal = posList[tempIndex];
 
         isDrag = false;
         startTime = 0;
@@ -860,8 +860,8 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         if (!stopMove)
         {
             startTime += Time.deltaTime;
-            float t = startTime * smooting;
-            rect.horizontalNormalizedPosition = Mathf.Lerp(rect.horizontalNormalizedPosition, targethorizontal, t);
+            float t = startTime * smoothing;
+            rect.horizontalNormalizedPosition = Mathf.Lerp(rect.horizontalNormalizedPosition, targetHorizontal, t);
             if (t >= 1)
             {
                 stopMove = true;

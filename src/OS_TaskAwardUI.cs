@@ -79,15 +79,15 @@ public class OS_TaskAwardUI : GameWindow
     public void btnCallBack_Double()
     {
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
-        AdMgr.Instance.ShowRewardVideoAd(onResulit_Double);
+        AdMgr.Instance.ShowRewardVideoAd(onResult_Double);
 
         GA_Ctrl.Task_VideoWatchClick();
 
         mask.SetActive(true);
     }
-    private void onResulit_Double(string resulit)
+    private void onResult_Double(string result)
     {
-        if (resulit.Equals("True"))
+        if (result.Equals("True"))
         {
             GA_Ctrl.RewardCount("TaskVideoWatch");
             awardNum *= 2;

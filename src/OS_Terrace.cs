@@ -72,7 +72,7 @@ public class OS_Terrace : MonoBehaviour
      private int maxOffsetAngle;
     private int minOffsetAngle;
     float power = 2f, gravity = -6f, currentlocalAngle;
-    Vector3 gritySpeed = Vector3.zero;
+    Vector3 gravitySpeed = Vector3.zero;
 
     bool isCanRotate = false;
     bool rotateDir = false;
@@ -136,8 +136,8 @@ public class OS_Terrace : MonoBehaviour
         if (dropDownTime > 0)
         {
             dTime +=Time.fixedDeltaTime;
-            gritySpeed.y = (gravity + 6f * dTime) * dTime;
-            transform.position += (moveSpeed + gritySpeed) * Time.fixedDeltaTime;
+            gravitySpeed.y = (gravity + 6f * dTime) * dTime;
+            transform.position += (moveSpeed + gravitySpeed) * Time.fixedDeltaTime;
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(endAngle, transform.localEulerAngles.y, 200f), Time.deltaTime * 1.5f);
             if(dropDownTime < Time.realtimeSinceStartup)
             {

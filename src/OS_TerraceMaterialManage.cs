@@ -1,7 +1,7 @@
 /*
- * Keeps the shared terrain materials. setMatericalColor loads the five materials from
+ * Keeps the shared terrain materials. setMaterialColor loads the five materials from
  * Resources/Materials on its first call, and later calls leave them as they are. getMaterial looks
- * one up by type, so setMatericalColor must have run first or the dictionary is still null.
+ * one up by type, so setMaterialColor must have run first or the dictionary is still null.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,7 +17,7 @@ public class OS_TerraceMaterialManage : BaseManage<OS_TerraceMaterialManage> {
         return materialDic[type];
     }
 
-    public void setMatericalColor ( string obstacleColor , string obstacleHDR , string securityHDR , string smashedColor ) {
+    public void setMaterialColor ( string obstacleColor , string obstacleHDR , string securityHDR , string smashedColor ) {
         if ( materialDic == null ) {
             materialDic = new Dictionary<TerraceMaterialType , Material>();
 

@@ -93,9 +93,9 @@ public class OS_Turntable : GameWindow
                 itemObj = GameObject.Instantiate(itemTemplate);
                 itemObj.transform.SetParent(content, false);
             }
-            Vector3 eula = itemObj.transform.localEulerAngles;
-            eula.z = 45 * i;
-            itemObj.transform.localEulerAngles = eula;
+            Vector3 euler = itemObj.transform.localEulerAngles;
+            euler.z = 45 * i;
+            itemObj.transform.localEulerAngles = euler;
 
             Color defaultColor;
             // (i + 1) % 2 == 0 selects odd indices, so slices 1, 3, 5 and 7 get the fixed accent
@@ -118,20 +118,20 @@ public class OS_Turntable : GameWindow
     {
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
 
-        AdMgr.Instance.ShowRewardVideoAd(onResulit_Reward);
+        AdMgr.Instance.ShowRewardVideoAd(onResult_Reward);
         GA_Ctrl.Turn_VideoWatchClick();
         btnAry.SetActive(false);
     }
 
-    void onResulit_Reward(string resulit)
+    void onResult_Reward(string result)
     {
         // Only the exact string True counts as watched; any other result closes with the untripled
         // amount.
-        if (resulit.Equals("True"))
+        if (result.Equals("True"))
         {
             GA_Ctrl.RewardCount("TurnVideoWatch");
             itemAry[awardIndex].changeGemNum();
-            StartCoroutine(doChangeSacle());
+            StartCoroutine(doChangeScale());
         }
         else
         {
@@ -147,7 +147,7 @@ public class OS_Turntable : GameWindow
         closeTurntable();
     }
 
-    System.Collections.IEnumerator doChangeSacle()
+    System.Collections.IEnumerator doChangeScale()
     {
         Transform tm = itemAry[awardIndex].numTm;
         // Grows the awarded number from scale 0 to 1.5 at 5 per second, eases it back to 1 at 2
@@ -214,10 +214,10 @@ public class OS_Turntable : GameWindow
 
         speed = 0;
 
-        int conut = 2;
+        int turnCount = 2;
         // The target is two full backward turns minus the slice angle. For example, slice 3 gives
         // -720 - 135 = -855 and slow = -495, so the last full turn is the slowing phase.
-        targetAngle = conut * -360;
+        targetAngle = turnCount * -360;
         targetAngle -= itemAry[awardIndex].localEulerAnglesZ;
         slow = targetAngle + 360;
 

@@ -232,14 +232,14 @@ public class OS_User {
     /// "3001" gives "3001+3005", while an owned id changes nothing; nothing is saved here.
     /// </summary>
     public void addSkin ( int skinId ) {
-        bool isScuua = true;
+        bool isNew = true;
         for ( int i = 0; i < UserSkinArray.Length; i++ ) {
             if ( UserSkinArray[i].Equals( skinId ) ) {
-                isScuua = false;
+                isNew = false;
                 break;
             }
         }
-        if ( isScuua ) {
+        if ( isNew ) {
             skins += "+" + skinId;
         }
     }

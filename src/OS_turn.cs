@@ -13,12 +13,12 @@ public class OS_turn
 {
     public void initMData()
     {
-        if (isNewPlay())
+        if (isNewPlayer())
         {
             double t = Helper.getTimer();
             // A new player gets a last turn time 86400 before now, 3 turns and a Day_Turn of [1,
             // 0].
-            setLastTurnTimre((t - 86400));
+            setLastTurnTime((t - 86400));
             setTurnCount(3);
             setDayTurn(0, 1);
         }
@@ -128,12 +128,12 @@ public class OS_turn
         }
     }
 
-    public void setLastTurnTimre(double d)
+    public void setLastTurnTime(double d)
     {
         PlayerPrefs.SetString(cStr.Day_LastTurnTimer, d + "");
     }
 
-    bool isNewPlay()
+    bool isNewPlayer()
     {
         return !PlayerPrefs.HasKey(cStr.Day_NumberOfTurns);
     }

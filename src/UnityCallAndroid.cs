@@ -5,27 +5,27 @@ public class UnityCallAndroid
 	//调用无返回值函数
     public static void CallStaticFunction(string javaClassName, string methodName, params object[] args)
     {
-        using (AndroidJavaClass JavaJava = new AndroidJavaClass(javaClassName))
+        using (AndroidJavaClass javaClass = new AndroidJavaClass(javaClassName))
         {
-            JavaJava.CallStatic(methodName, args);
+            javaClass.CallStatic(methodName, args);
         }
     }
 
     //调用有返回值函数
     public static T CallStaticFunction<T>(string javaClassName, string methodName, params object[] args)
     {
-        using (AndroidJavaClass JavaJava = new AndroidJavaClass(javaClassName))
+        using (AndroidJavaClass javaClass = new AndroidJavaClass(javaClassName))
         {
-            return JavaJava.CallStatic<T>(methodName, args);
+            return javaClass.CallStatic<T>(methodName, args);
         }
     }
 
 	//获取静态变量
 	public static T GetStaticVariable<T>(string javaClassName, string methodName)
 	{
-		using (AndroidJavaClass JavaJava = new AndroidJavaClass(javaClassName))
+		using (AndroidJavaClass javaClass = new AndroidJavaClass(javaClassName))
 		{
-			return JavaJava.GetStatic<T>(methodName);
+			return javaClass.GetStatic<T>(methodName);
 		}
 	}
 }

@@ -141,8 +141,8 @@ public class DataTests : IClassFixture<DataScene>
 	{
 		var settings = new GameSettingManager();
 		settings.setFirstGame(true);
-		settings.setFirstSetSeailsEnd();
-		Assert.True(settings.getFirstGame() && settings.isFirstSetSeailsEnd());
+		settings.setFirstSetSkinEnd();
+		Assert.True(settings.getFirstGame() && settings.isFirstSetSkinEnd());
 		Clear(cStr.LastLoginTimer);
 		Assert.True(settings.isGeChuDayLogin());
 		long now = Helper.getNowTimer();
@@ -239,7 +239,7 @@ public class DataTests : IClassFixture<DataScene>
 		Assert.Equal(new Color(0.40118f, 0.69124f, 0.98431f), second);
 		Assert.Equal(blocks.defaultSkinObstacleMaterial.color, main);
 		Assert.Equal(blocks.defaultSkinObstacleMaterial_2.color, second);
-		Assert.NotEqual(blocks.getBottombSkin_c(true), blocks.OR_strMaterialColor(false, null, TerraceMaterialType.Security));
+		Assert.NotEqual(blocks.getBottomSkin_c(true), blocks.OR_strMaterialColor(false, null, TerraceMaterialType.Security));
 
 		var skin = new OS_Skin(new[] { "FF0000", "00FF00", "0000FF", "0000FF" }, new[] { "000000", "FFFFFF", "000000", "0000FF" });
 		foreach (bool series in new[] { true, false })
