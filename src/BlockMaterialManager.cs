@@ -3,7 +3,7 @@
  * builds one material per terrace kind for each series on the vFaceCore/StandardVertexColor
  * shader. The getters return a skin's colour, parsed from its property string by
  * Utils.GetColorByString, or a built-in default when the skin is null. Those defaults read each
- * series' Obstacle colour (colorA, colorA_2) and the second series' Security colour, which
+ * series' Obstacle colour (defaultObstacleColor, defaultObstacleColor_2) and the second series' Security colour, which
  * initMaterial sets, so it should run before the getters.
  */
 using UnityEngine;
@@ -19,13 +19,13 @@ public class BlockMaterialManager
     public Material defaultSkinSmashedMaterial;
     public Material changeSkinMaterial;
     /// <summary>
-    /// The Obstacle defaults that initMaterial sets: colorA for the main series, colorA_2 for the
+    /// The Obstacle defaults that initMaterial sets: defaultObstacleColor for the main series, defaultObstacleColor_2 for the
     /// second.
     /// </summary>
-    Color colorA;
-    Color colorA_2;
+    Color defaultObstacleColor;
+    Color defaultObstacleColor_2;
 
-    Color defaultBottonColor = new Color(0.48235f, 0.43137f, 0.38039f);
+    Color defaultBottomColor = new Color(0.48235f, 0.43137f, 0.38039f);
 
     /// <summary>
     /// 默认皮肤的左边材质（右边）
@@ -36,10 +36,10 @@ public class BlockMaterialManager
     public Material changeSkinMaterial_2;
 
     /// <summary>
-    /// Equal to defaultBottonColor until initMaterial replaces it, so before that call both series
+    /// Equal to defaultBottomColor until initMaterial replaces it, so before that call both series
     /// share one Security colour.
     /// </summary>
-    Color defaultBottonColor_2 = new Color(0.48235f, 0.43137f, 0.38039f);
+    Color defaultBottomColor_2 = new Color(0.48235f, 0.43137f, 0.38039f);
 
     public Material bottomDefaultSkinSecurityMaterial;
 
@@ -51,12 +51,12 @@ public class BlockMaterialManager
     /// </summary>
     public void initMaterial()
     {
-        colorA = new Color(0.98431f, 0.77226f, 0.40118f);
+        defaultObstacleColor = new Color(0.98431f, 0.77226f, 0.40118f);
         defaultSkinSecurityMaterial = new Material(Shader.Find("vFaceCore/StandardVertexColor"));
-        defaultSkinSecurityMaterial.color = defaultBottonColor;
+        defaultSkinSecurityMaterial.color = defaultBottomColor;
 
         defaultSkinObstacleMaterial = new Material(Shader.Find("vFaceCore/StandardVertexColor"));
-        defaultSkinObstacleMaterial.color = colorA;
+        defaultSkinObstacleMaterial.color = defaultObstacleColor;
 
         defaultSkinSmashedMaterial = new Material(Shader.Find("vFaceCore/StandardVertexColor"));
         defaultSkinSmashedMaterial.color = new Color(0.59862f, 0.0431f, 0.12652f);
@@ -69,13 +69,13 @@ public class BlockMaterialManager
 
 
 
-        colorA_2 = new Color(0.40118f, 0.69124f, 0.98431f);
-        defaultBottonColor_2 = new Color(0.43137f, 0.48235f, 0.38039f);
+        defaultObstacleColor_2 = new Color(0.40118f, 0.69124f, 0.98431f);
+        defaultBottomColor_2 = new Color(0.43137f, 0.48235f, 0.38039f);
         defaultSkinSecurityMaterial_2 = new Material(Shader.Find("vFaceCore/StandardVertexColor"));
-        defaultSkinSecurityMaterial_2.color = defaultBottonColor_2;
+        defaultSkinSecurityMaterial_2.color = defaultBottomColor_2;
 
         defaultSkinObstacleMaterial_2 = new Material(Shader.Find("vFaceCore/StandardVertexColor"));
-        defaultSkinObstacleMaterial_2.color = colorA_2;
+        defaultSkinObstacleMaterial_2.color = defaultObstacleColor_2;
 
         defaultSkinSmashedMaterial_2 = new Material(Shader.Find("vFaceCore/StandardVertexColor"));
         defaultSkinSmashedMaterial_2.color = new Color(0.59862f, 0.0431f, 0.12652f);       
@@ -105,10 +105,10 @@ public class BlockMaterialManager
             switch (type)
             {
                 case TerraceMaterialType.Security:
-                    c = bMainSeries ? defaultBottonColor : defaultBottonColor_2; 
+                    c = bMainSeries ? defaultBottomColor : defaultBottomColor_2; 
                     break;
                 case TerraceMaterialType.Obstacle:
-                    c = bMainSeries ? colorA : colorA_2;
+                    c = bMainSeries ? defaultObstacleColor : defaultObstacleColor_2;
                     break;
                 case TerraceMaterialType.Smashed:
                     c = new Color(0.59862f, 0.0431f, 0.12652f);
@@ -157,10 +157,10 @@ public class BlockMaterialManager
             switch (type)
             {
                 case TerraceMaterialType.Security:
-                    c = bMainSeries ? defaultBottonColor : defaultBottonColor_2;
+                    c = bMainSeries ? defaultBottomColor : defaultBottomColor_2;
                     break;
                 case TerraceMaterialType.Obstacle:
-                    c = bMainSeries ? colorA : colorA_2;
+                    c = bMainSeries ? defaultObstacleColor : defaultObstacleColor_2;
                     break;
                 case TerraceMaterialType.Smashed:
                     c = new Color(0.59862f, 0.0431f, 0.12652f);
@@ -183,7 +183,7 @@ public class BlockMaterialManager
     public Color getBottomSkin_c(bool bMainSeries)
     {
         // Returns the Security defaults, the same values getDefaultSkin_c gives for Security.
-        return bMainSeries ? defaultBottonColor : defaultBottonColor_2;
+        return bMainSeries ? defaultBottomColor : defaultBottomColor_2;
     }
 
     /// <summary>
@@ -196,10 +196,10 @@ public class BlockMaterialManager
         switch (type)
         {
             case TerraceMaterialType.Security:
-                color = bMainSeries ? defaultBottonColor : defaultBottonColor_2;
+                color = bMainSeries ? defaultBottomColor : defaultBottomColor_2;
                 break;
             case TerraceMaterialType.Obstacle:
-                color = bMainSeries ? colorA : colorA_2;
+                color = bMainSeries ? defaultObstacleColor : defaultObstacleColor_2;
                 break;
             case TerraceMaterialType.Smashed:
                 color = new Color(0.59862f, 0.0431f, 0.12652f);

@@ -86,7 +86,7 @@ public class OS_AffieManage : SingleClass<OS_AffieManage>
 
     public void showAffie(int score, int num)
     {
-        Affie affie = createRole();
+        Affie affie = createAffie();
         affie.show(score, num, affiePutinCemetery);
     }
 
@@ -94,7 +94,7 @@ public class OS_AffieManage : SingleClass<OS_AffieManage>
     /// 创建对象
     /// </summary>
     /// <returns></returns>
-    private Affie createRole()
+    private Affie createAffie()
     {
         Affie affie = null;
         if (affieCemetery.Count > 0)

@@ -138,9 +138,9 @@ public class OS_ArenaManage {
     }
 
     private void saveArenaData (CheckPointData data) {
-        int dicKeys = checkPointDic.Count + 1;
-        checkPointDic.Add (dicKeys, data);
-        if (dicKeys < data.distribution) {
+        int dicKey = checkPointDic.Count + 1;
+        checkPointDic.Add (dicKey, data);
+        if (dicKey < data.distribution) {
             saveArenaData (data);
         }
     }
@@ -221,8 +221,8 @@ public class OS_ArenaManage {
     }
 
     public void changeBuildingType (object obj) {
-        int changeTypeMaxLeve = (int) obj;
-        this.ChangeTypeMaxLevel = CurrentTier + 1 + changeTypeMaxLeve;
+        int changeTypeCount = (int) obj;
+        this.ChangeTypeMaxLevel = CurrentTier + 1 + changeTypeCount;
         for (int i = CurrentTier + 2; i <= ChangeTypeMaxLevel; i++) {
             if (surviveBuildingDic.ContainsKey (i)) {
                 surviveBuildingDic[i].changeType ();

@@ -170,8 +170,8 @@ public partial class OS_ArtifactData
         return false;
     }
 
-    OS_ArtifactDATA_CS cs_scenes_2;
-    OS_ArtifactDATA_CS cs_scenes_3;
+    OS_ArtifactDATA_CS tenBallsCs;
+    OS_ArtifactDATA_CS inGemSkinsCs;
     int checkNextLv(int iStage)
     {
         // Returns the next level of this record, TenBalls or InGemSkins, or -1 when it does not
@@ -181,32 +181,32 @@ public partial class OS_ArtifactData
             return -1;
         }
 
-        if (cs_scenes_2 == null)
+        if (tenBallsCs == null)
         {
             OS_ArtifactData_tenBalls.mItem = ItemClass.TenBalls;
-            cs_scenes_2 = OS_ArtifactData_tenBalls.cs;
+            tenBallsCs = OS_ArtifactData_tenBalls.cs;
         }
 
-        if (cs_scenes_3 == null)
+        if (inGemSkinsCs == null)
         {
             OS_ArtifactData_InGemSkins.mItem = ItemClass.InGemSkins;
-            cs_scenes_3 = OS_ArtifactData_InGemSkins.cs;
+            inGemSkinsCs = OS_ArtifactData_InGemSkins.cs;
         }
 
         PRO_ArtifactDATA[] norData = SingleClass<GameDataManage>.Interface.List_ArtifactDATA;
         if (mItem == ItemClass.TenBalls && iStage >= GameDevData.SkillUnlockConditions
-            && cs_scenes_2.level < norData.Length - 1
-            && !isOver_skillA(cs_scenes_2, cs_scenes_3, iStage)
+            && tenBallsCs.level < norData.Length - 1
+            && !isOver_skillA(tenBallsCs, inGemSkinsCs, iStage)
             )
         {
-            return cs_scenes_2.level + 1;
+            return tenBallsCs.level + 1;
         }
         if (mItem == ItemClass.InGemSkins && iStage >= GameDevData.SkillUnlockConditions_Future
-            && cs_scenes_3.level < norData.Length - 1
-            && !isOver_skillB(cs_scenes_2, cs_scenes_3, iStage)
+            && inGemSkinsCs.level < norData.Length - 1
+            && !isOver_skillB(tenBallsCs, inGemSkinsCs, iStage)
              )
         {
-            return cs_scenes_3.level + 1;
+            return inGemSkinsCs.level + 1;
         }
         return -1;
     }

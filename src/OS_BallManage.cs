@@ -188,8 +188,8 @@ public class OS_BallManage : MonoBehaviour {
         }
     }
 
-    private void showSpeedLine(bool soh) {
-        BaseManage<EventManage>.Manage.InvokeEvent(EventKey.PlayRapidDrop, soh);
+    private void showSpeedLine(bool isShow) {
+        BaseManage<EventManage>.Manage.InvokeEvent(EventKey.PlayRapidDrop, isShow);
     }
 
     public void doFreeFall() {

@@ -15,17 +15,17 @@ public class OS_BuildingManage : BaseManage<OS_BuildingManage> {
     }
 
     public OS_Building createBuilding() {
-        OS_Building go = null;
+        OS_Building building = null;
         if (buildCemetery.Count > 0) {
-            go = buildCemetery.Dequeue();
+            building = buildCemetery.Dequeue();
         } else {
             if (buildingPrefabs == null) {
                 buildingPrefabs = Resources.Load<GameObject>("Building/OS_Building");
             }
             GameObject g = Object.Instantiate(buildingPrefabs);
-            go = g.GetComponent<OS_Building>();
+            building = g.GetComponent<OS_Building>();
         }
-        return go;
+        return building;
     }
 
     public void doBuildingDie(OS_Building building) {

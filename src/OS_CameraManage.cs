@@ -60,9 +60,9 @@ public class OS_CameraManage : MonoBehaviour {
     }
 
     private void onPlayRapidDrop(object obj) {
-        bool v0 = (bool)obj;
-        if (accelerationParticle.activeSelf != v0) {
-            if (v0) {
+        bool isRapidDrop = (bool)obj;
+        if (accelerationParticle.activeSelf != isRapidDrop) {
+            if (isRapidDrop) {
                 accelerationParticle.SetActive(true);
                 StartCoroutine(shake(0.1f));
             } else {

@@ -114,8 +114,8 @@ public class OS_ClearingUI : GameWindow {
         hint = transform.Find("Content/Hint").gameObject;
 
         #region 按钮事件添加
-        Button re = transform.Find("Content/Btns/Restart").GetComponent<Button>();
-        re.onClick.AddListener(btnCallBack_restart);
+        Button restartBtn = transform.Find("Content/Btns/Restart").GetComponent<Button>();
+        restartBtn.onClick.AddListener(btnCallBack_restart);
 
         Button noAds = noAdsObj.GetComponent<Button>();
         noAds.onClick.AddListener(btnCallBack_notAds);
@@ -180,14 +180,14 @@ public class OS_ClearingUI : GameWindow {
     private IEnumerator upDatePackageTime() {
         if (OS_User.Manage._packageId < DataManage.Manage.getTable<PackageData>().table.Count) {
             giftObj.SetActive(SingleClass<OS_GameManage>.Interface.IsRewardVideoAdLoaded);
-            System.DateTime pauseT = System.Convert.ToDateTime(OS_User.Manage.PackageTime);
-            System.DateTime resumeT = System.DateTime.Now;
-            if (resumeT >= pauseT) {
+            System.DateTime readyTime = System.Convert.ToDateTime(OS_User.Manage.PackageTime);
+            System.DateTime now = System.DateTime.Now;
+            if (now >= readyTime) {
                 upDateTimeShow(0);
             }
             else {
-                System.TimeSpan ts1 = new System.TimeSpan(pauseT.Ticks);
-                System.TimeSpan ts2 = new System.TimeSpan(resumeT.Ticks);
+                System.TimeSpan ts1 = new System.TimeSpan(readyTime.Ticks);
+                System.TimeSpan ts2 = new System.TimeSpan(now.Ticks);
                 System.TimeSpan tsSub = ts1.Subtract(ts2).Duration();
                 int seconds = (int)tsSub.TotalSeconds;
                 while (seconds > 0) {

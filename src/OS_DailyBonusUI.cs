@@ -21,10 +21,10 @@ public class OS_DailyBonusUI : GameWindow {
     }
 
     public override void init() {
-        Transform item = transform.Find("Centre/Content");
-        bonusArray = new DailyBonusItem[item.childCount];
-        for (int i = 0; i < item.childCount; i++) {
-            DailyBonusItem createItem = item.GetChild(i).gameObject.AddComponent<DailyBonusItem>();
+        Transform content = transform.Find("Centre/Content");
+        bonusArray = new DailyBonusItem[content.childCount];
+        for (int i = 0; i < content.childCount; i++) {
+            DailyBonusItem createItem = content.GetChild(i).gameObject.AddComponent<DailyBonusItem>();
             LoginPackData data = DataManage.Manage.getTable<LoginPackData>().getData(i + 1);
             createItem.init(data, getGift);
 

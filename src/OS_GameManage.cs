@@ -114,7 +114,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		}
 	}
 
-	private int isAlreadyRiseAgain;
+	private int riseAgainTimes;
 
 	/// <summary>True once onLoginSuccess has loaded the user data.</summary>
 	public bool isInitData { get; private set; }
@@ -273,24 +273,24 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 
 	private void upDateScore(object obj)
 	{
-		int num = (int)obj;
-		if (num <= 0)
+		int consecutive = (int)obj;
+		if (consecutive <= 0)
 		{
 			return;
 		}
 		OS_User.Manage.ThroughObstacles++;
-		if (OS_User.Manage.SinglePassMaxNum < num)
+		if (OS_User.Manage.SinglePassMaxNum < consecutive)
 		{
-			OS_User.Manage.SinglePassMaxNum = num;
+			OS_User.Manage.SinglePassMaxNum = consecutive;
 		}
-		int num2 = num * OS_ArenaManage.Manage.fraction;
-		PlayScore += num2;					//当前游戏积分
+		int score = consecutive * OS_ArenaManage.Manage.fraction;
+		PlayScore += score;					//当前游戏积分
 		
-		if (num > 2)
+		if (consecutive > 2)
 		{
-			gemCount += num - 2;			
+			gemCount += consecutive - 2;			
 		}
-		SingleClass<OS_AffieManage>.Interface.showAffie(num2, num);
+		SingleClass<OS_AffieManage>.Interface.showAffie(score, consecutive);
 	}
 
 	public void doGameStop()
@@ -303,7 +303,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		CurrentGameState = GameState.Stop;
 		battleManage.hideMain();
 		
-		if (isAlreadyRiseAgain >= 2)//使用复活次数达到2次时
+		if (riseAgainTimes >= 2)//使用复活次数达到2次时
 		{					
 			BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameClearing, null);
 		}
@@ -338,7 +338,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		CurrentGameState = GameState.InGame;
 		OS_User.Manage.RiseAgainCount++;
 		OS_User.Manage._gameIntervalNum = 0;
-		isAlreadyRiseAgain++;
+		riseAgainTimes++;
 	}
 
 	private void gameOver(object obj)
@@ -379,14 +379,14 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 			gameModelNum = OS_User.Manage.GameNum_Less;
 		}
 		OS_GemManage.Instance.onGemChange(gemCount);
-		int num = Mathf.CeilToInt((Time.realtimeSinceStartup - enterArenaTime) * 0.6f);
+		int playTime = Mathf.CeilToInt((Time.realtimeSinceStartup - enterArenaTime) * 0.6f);
 		if (OS_User.Manage.GameNum == 1)
 		{
-			GA_Ctrl.FirstGamePlayNumber(num);
+			GA_Ctrl.FirstGamePlayNumber(playTime);
 		}
 		else
 		{
-			GA_Ctrl.EndlessLevelPlayTimeORHitScore(num, PlayScore);
+			GA_Ctrl.EndlessLevelPlayTimeORHitScore(playTime, PlayScore);
 		}
 		int getArenaGem = gemCount;
 		if (OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.EndlessMode))
@@ -430,7 +430,7 @@ public class OS_GameManage : SingleClass<OS_GameManage>
 		}
 		PlayScore = 0;
 		gemCount = 0;
-		isAlreadyRiseAgain = 0;
+		riseAgainTimes = 0;
 		GA_Ctrl.click_Mode(OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.StageMode) ? "Stage" : "Endless");
 		GA_Ctrl.PlayerCount(gameModel, gameModelNum);
 		if (OS_ArenaManage.Manage.CurrentArenaType.Equals(ArenaType.EndlessMode))

@@ -20,7 +20,7 @@ public class OS_GemManage : MonoBehaviour
 
 			private RectTransform _rectTm;
 
-			private float r = 100f;
+			private float radius = 100f;
 
 			private Vector2 targetPos;
 
@@ -32,11 +32,11 @@ public class OS_GemManage : MonoBehaviour
 
 			private Vector2 terminationPoint;
 
-			private float moveTime;
+			private float moveSpeed;
 
 			private Action onMoveEndCallBack;
 
-			private float secondMoveTime;
+			private float secondMoveSpeed;
 
 			private float timer;
 
@@ -75,7 +75,7 @@ public class OS_GemManage : MonoBehaviour
 						break;
 					case MoveState.SecondMove:
 						targetPos = initPos + new Vector2(UnityEngine.Random.Range(-40, 40), UnityEngine.Random.Range(-40, 40));
-						setMoveData(targetPos, terminationPoint, secondMoveTime);
+						setMoveData(targetPos, terminationPoint, secondMoveSpeed);
 						break;
 					}
 					_moveState = value;
@@ -84,10 +84,10 @@ public class OS_GemManage : MonoBehaviour
 
 			public void init(int index, UnityEngine.Vector2 endPos, Action onMoveEndCallBack)
 			{
-				int num = index * 60 - 30;
-				secondMoveTime = index * 0.1f + 2f;
-				inCirclePos.x = r * Mathf.Cos(num * (float)Math.PI / 180f);
-				inCirclePos.y = r * Mathf.Sin(num * (float)Math.PI / 180f);
+				int angle = index * 60 - 30;
+				secondMoveSpeed = index * 0.1f + 2f;
+				inCirclePos.x = radius * Mathf.Cos(angle * (float)Math.PI / 180f);
+				inCirclePos.y = radius * Mathf.Sin(angle * (float)Math.PI / 180f);
 				terminationPoint = endPos;
 				this.onMoveEndCallBack = onMoveEndCallBack;
 			}
@@ -104,7 +104,7 @@ public class OS_GemManage : MonoBehaviour
 				rectTm.anchoredPosition = startPos;
 				targetPos = endPos;
 				distance = Vector2.Distance(startPos, endPos);
-				moveTime = distance * playSpeed;
+				moveSpeed = distance * playSpeed;
 			}
 
 			private void Update()
@@ -124,12 +124,12 @@ public class OS_GemManage : MonoBehaviour
 					}
 					else
 					{
-						rectTm.anchoredPosition = Vector2.MoveTowards(rectTm.anchoredPosition, targetPos, moveTime * Time.deltaTime);
+						rectTm.anchoredPosition = Vector2.MoveTowards(rectTm.anchoredPosition, targetPos, moveSpeed * Time.deltaTime);
 						if (moveState.Equals(MoveState.SecondMove))
 						{
-							float num = Vector2.Distance(rectTm.anchoredPosition, targetPos) / distance;
-							num = Mathf.Max(0.8f, num);
-							rectTm.localScale = Vector3.one * num;
+							float scale = Vector2.Distance(rectTm.anchoredPosition, targetPos) / distance;
+							scale = Mathf.Max(0.8f, scale);
+							rectTm.localScale = Vector3.one * scale;
 						}
 					}
 					if (timer < Time.realtimeSinceStartup)
@@ -148,41 +148,41 @@ public class OS_GemManage : MonoBehaviour
 
 		private Action onMoveCallBack;
 
-		private EffectItem[] goldAry;
+		private EffectItem[] gemAry;
 
 		public GemEffect(GameObject effectObj, Vector2 targetPos)
 		{
 			this.effectObj = effectObj;
 			gemParent = effectObj.transform.GetChild(0).GetComponent<RectTransform>();
-			GameObject gameObject = gemParent.GetChild(0).gameObject;
-			gameObject.AddComponent<EffectItem>();
-			goldAry = new EffectItem[6];
-			for (int i = 0; i < goldAry.Length; i++)
+			GameObject itemTemplate = gemParent.GetChild(0).gameObject;
+			itemTemplate.AddComponent<EffectItem>();
+			gemAry = new EffectItem[6];
+			for (int i = 0; i < gemAry.Length; i++)
 			{
-				GameObject gameObject2 = null;
+				GameObject itemObj = null;
 				EffectItem effectItem = null;
 				if (i == 0)
 				{
-					gameObject2 = gameObject;
+					itemObj = itemTemplate;
 				}
 				else
 				{
-					gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-					gameObject2.transform.SetParent(gemParent, false);
+					itemObj = UnityEngine.Object.Instantiate(itemTemplate);
+					itemObj.transform.SetParent(gemParent, false);
 				}
-				effectItem = gameObject2.GetComponent<EffectItem>();
+				effectItem = itemObj.GetComponent<EffectItem>();
 				effectItem.init(i, targetPos, onMoveEndCallBack);
-				goldAry[i] = effectItem;
+				gemAry[i] = effectItem;
 			}
 		}
 
 		public void show(Vector2 startPos, Action onMoveCallBack)
 		{
-			moveCallBackCount = goldAry.Length;
+			moveCallBackCount = gemAry.Length;
 			this.onMoveCallBack = onMoveCallBack;
-			for (int i = 0; i < goldAry.Length; i++)
+			for (int i = 0; i < gemAry.Length; i++)
 			{
-				goldAry[i].doMove(startPos);
+				gemAry[i].doMove(startPos);
 			}
 			effectObj.SetActive(true);
 		}
@@ -283,20 +283,20 @@ public class OS_GemManage : MonoBehaviour
 	public void onGemChange(int changeValue, Vector2 startPos)
 	{
 		int startNum = PlayerGem;
-		int num = startNum + changeValue;
-		OS_User.Manage.changeGem(num);
+		int targetNum = startNum + changeValue;
+		OS_User.Manage.changeGem(targetNum);
 		StopAllCoroutines();
 		if (changeValue > 0)
 		{
 			SoundManager.Manage.playEffectById((int)SoundClip.GemDisperse);
 			playGetGemEffect(startPos, delegate
 			{
-				StartCoroutine(doGradualChange(startNum, changeValue, num));
+				StartCoroutine(doGradualChange(startNum, changeValue, targetNum));
 			});
 		}
 		else
 		{
-			StartCoroutine(doGradualChange(startNum, changeValue, num));
+			StartCoroutine(doGradualChange(startNum, changeValue, targetNum));
 		}
 	}
 

@@ -72,14 +72,14 @@ public  class OS_HallUIManage: MonoBehaviour {
     private System.Collections.IEnumerator upDateDailyBonusTime () {
         // On day 1 the countdown is skipped and the window opens straight away.
         if ( !OS_User.Manage._dailyBonusId.Equals( 1 ) ) {
-            System.DateTime pauseT = System.Convert.ToDateTime( OS_User.Manage.DailyBonusTime );
-            System.DateTime resumeT = System.DateTime.Now;
-            System.TimeSpan ts1 = new System.TimeSpan( pauseT.Ticks );
-            System.TimeSpan ts2 = new System.TimeSpan( resumeT.Ticks );
+            System.DateTime readyTime = System.Convert.ToDateTime( OS_User.Manage.DailyBonusTime );
+            System.DateTime now = System.DateTime.Now;
+            System.TimeSpan ts1 = new System.TimeSpan( readyTime.Ticks );
+            System.TimeSpan ts2 = new System.TimeSpan( now.Ticks );
             System.TimeSpan tsSub = ts1.Subtract( ts2 ).Duration();
             int seconds = (int) tsSub.TotalSeconds;
 
-            while ( seconds > 0 && resumeT < pauseT ) {
+            while ( seconds > 0 && now < readyTime ) {
                 EventManage.Manage.InvokeEvent( EventKey.UpDateDailyBonusTime , seconds );
                 yield return new WaitForSeconds( 1 );
                 seconds--;

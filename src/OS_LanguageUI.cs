@@ -33,8 +33,8 @@ public class OS_LanguageUI : GameWindow
             {
                 tg.isOn = true;
             }
-            tg.onValueChanged.AddListener(delegate(bool arg0) {
-                if (arg0)
+            tg.onValueChanged.AddListener(delegate(bool isOn) {
+                if (isOn)
                 {
                     onValueChanged_Language(language);
                 }

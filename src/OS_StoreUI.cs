@@ -591,11 +591,11 @@ public class StoreItem : MonoBehaviour
     }
 
 
-    private void onValueChanged_tg(bool arg0)
+    private void onValueChanged_tg(bool isOn)
     {
-        graphic.SetActive(arg0);
+        graphic.SetActive(isOn);
 
-        if (arg0)
+        if (isOn)
         {
             if (OS_StoreUI.playButtonClip)
             {
@@ -822,9 +822,9 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             }
         }
 
-        float a =Time.realtimeSinceStartup - pointDownTime;
+        float dragTime =Time.realtimeSinceStartup - pointDownTime;
         float x= Input.mousePosition.x - mouseDownX;
-        if (a < 0.2f && Mathf.Abs(x) > 100)
+        if (dragTime < 0.2f && Mathf.Abs(x) > 100)
         {
             tempIndex += x > 0 ? -1 : 1;
             tempIndex = Mathf.Clamp(tempIndex, 0, posList.Count - 1);

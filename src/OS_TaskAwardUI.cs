@@ -47,8 +47,8 @@ public class OS_TaskAwardUI : GameWindow
         bar = transform.Find("Task/Image").GetComponent<Image>();
         doubleObj = transform.Find("DoubleBtn/DoubleObj").gameObject;
 
-        Button ondoubleBtn = doubleObj.GetComponent<Button>();
-        ondoubleBtn.onClick.AddListener(btnCallBack_Double);
+        Button doubleBtn = doubleObj.GetComponent<Button>();
+        doubleBtn.onClick.AddListener(btnCallBack_Double);
 
         Button backBtn = transform.Find("BackBtn").GetComponent<Button>();
         backBtn.onClick.AddListener(btnCallBack_Back);

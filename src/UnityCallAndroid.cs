@@ -21,11 +21,11 @@ public class UnityCallAndroid
     }
 
 	//获取静态变量
-	public static T GetStaticVariable<T>(string javaClassName, string methodName)
+	public static T GetStaticVariable<T>(string javaClassName, string fieldName)
 	{
 		using (AndroidJavaClass javaClass = new AndroidJavaClass(javaClassName))
 		{
-			return javaClass.GetStatic<T>(methodName);
+			return javaClass.GetStatic<T>(fieldName);
 		}
 	}
 }
