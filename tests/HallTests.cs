@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 1, 9, 10 and 13: start and sign-in, the daily sign-in, gems, saving on leaving.</summary>
+/// <summary>Start and sign-in, the daily sign-in, gems, saving on leaving.</summary>
 public class HallTests
 {
 	const string Daily = "MainCanvas/Window/OS_DailyBonusUI(Clone)/Centre/";

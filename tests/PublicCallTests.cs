@@ -35,7 +35,7 @@ public sealed class MainScene : IDisposable
 	}
 }
 
-/// <summary>Jobs 14-18 called as a caller would, on the scene's real objects; job 12 played through the start program.</summary>
+/// <summary>The language, rating, online gift, purchase and reminder calls made as a caller would, on the scene's real objects; ads and analytics played through the start program.</summary>
 public class PublicCallTests : IClassFixture<MainScene>
 {
 	readonly MainScene scene;

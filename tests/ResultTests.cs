@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Job 5: the result screen (OS_ClearingUI) and the task award window (OS_TaskAwardUI).</summary>
+/// <summary>The result screen (OS_ClearingUI) and the task award window (OS_TaskAwardUI).</summary>
 public class ResultTests
 {
 	const string W = "MainCanvas/Window/", R = W + "OS_ClearingUI(Clone)/Content/", T = W + "OS_TaskAwardUI(Clone)/";

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 2 and 4: stage mode from the first start, and death and revive (seed 7's towers).</summary>
+/// <summary>Stage mode from the first start, and death and revive (seed 7's towers).</summary>
 public class StageTests
 {
 	const string B = "GameWorld/All/AllBuilding/", W = "MainCanvas/Window/", Rise = W + "OS_RiseAgainUI(Clone)/";

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 7 (skin store), 8 (settings) and 11 (sound), played from the start on seed 1's tower.</summary>
+/// <summary>The skin store, settings and sound, played from the start on seed 1's tower.</summary>
 public class StoreSettingsTests
 {
 	const string W = "MainCanvas/Window/", S = W + "OS_StoreUI(Clone)/", G = W + "OS_SetingUI(Clone)/";
